@@ -1,0 +1,11 @@
+using System;
+namespace CADImport
+{
+	/// 
+	///  Маркер конца последовательности блока 
+	/// 
+	[Serializable()]
+	public class CADSeqend : CADEntity
+	{
+	}
+}

@@ -1,0 +1,14 @@
+namespace CadRecordReaders
+{
+	using CADImport;
+
+	/// <summary>
+	/// Adds nothing to the base entity handling.
+	/// </summary>
+	internal class PlainEntityReaderB : EntityBase
+	{
+		public PlainEntityReaderB()
+		{
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using System.IO.Compression;
+using CADImport;
+using CADImport.Classes;
+using CADImport.Professional.PropertyDialog;
+
+namespace Editing {
+    /// <summary>
+    /// Копирует объекты чертежа в другой конвертер
+    /// </summary>
+    internal partial class EntityCopier {
+        private CADImport.CADImage image;
+        private CADImport.CADConverter converter;
+        private int counter;
+        private EntityCopyContext context;
+
+        internal EntityCopier(object source, EntityCopyContext copyContext = null) {
+            context = copyContext;
+            // With a null source, Initialize is skipped.
+            if (source != null) {
+                Initialize(source);
+            }
+        }
+
+        public CADImport.CADDimensionStyle CreateCopyDimStyle(CADImport.CADDimensionStyle aDimStyle, CADImport.CADConverter aDest) {
+            // A separate copier targets aDest with no copy context. This instance's own fields are
+            // not used.
+            EntityCopier copier = new EntityCopier(aDest);
+            try {
+                return copier.Copy(aDimStyle);
+            } finally {
+                copier = null;
+            }
+        }
+
+        public CADImport.CADEntity CreateCopyConv(CADImport.CADEntity aEnt, CADImport.CADConverter aDest, EntityCopyContext aProcGet, bool copyXData) {
+            // aProcGet becomes the new copier's context.
+            EntityCopier copier = new EntityCopier(aDest, aProcGet);
+            return copier.Copy(aEnt, copyXData);
+        }
+    }
+}
