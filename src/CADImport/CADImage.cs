@@ -1,0 +1,144 @@
+using System;
+
+namespace CADImport
+{
+	/// <summary>
+	/// A drawing: its converter (the model), the layout shown, the selection, and the extents
+	/// that the painter maps onto the screen.
+	/// </summary>
+	public class CADImage
+	{
+		private readonly CADConverter converter = new CADConverter();
+		private readonly CADLayout currentLayout;
+		private readonly CADSelector selector;
+		private readonly CADPresenter painter;
+		private readonly CADEntityCollection selectedEntities = new CADEntityCollection();
+		private DRect extents = DRect.BadRect;
+
+		public CADImage()
+		{
+			currentLayout = new CADLayout(converter.Entities);
+			selector = new CADSelector(this);
+			painter = new CADPresenter(this);
+		}
+
+		public CADConverter Converter
+		{
+			get { return converter; }
+		}
+
+		/// <summary>
+		/// The model layout: its entities are the converter's entities.
+		/// </summary>
+		public CADLayout CurrentLayout
+		{
+			get { return currentLayout; }
+		}
+
+		public CADSelector Selector
+		{
+			get { return selector; }
+		}
+
+		public CADPresenter Painter
+		{
+			get { return painter; }
+		}
+
+		public CADPresenter GDIPainter
+		{
+			get { return painter; }
+		}
+
+		public CADEntityCollection SelectedEntities
+		{
+			get { return selectedEntities; }
+		}
+
+		public int SelectEntitiesCount
+		{
+			get { return selectedEntities.Count; }
+		}
+
+		/// <summary>
+		/// The width of the drawing's extents, in drawing units (0 before GetExtents or when
+		/// empty).
+		/// </summary>
+		public double AbsWidth
+		{
+			get { return extents.IsBad ? 0 : extents.Width; }
+		}
+
+		public double AbsHeight
+		{
+			get { return extents.IsBad ? 0 : extents.Height; }
+		}
+
+		internal DRect Extents
+		{
+			get { return extents; }
+		}
+
+		/// <summary>
+		/// Pixels per drawing unit (a unit is a millimetre) at 96 dots per inch.
+		/// </summary>
+		public double MMToPixelX
+		{
+			get { return 96 / 25.4; }
+		}
+
+		public double MMToPixelY
+		{
+			get { return 96 / 25.4; }
+		}
+
+		/// <summary>
+		/// The number of segments a whole circle is drawn with.
+		/// </summary>
+		public int NumberOfPartsInCircle
+		{
+			get { return 64; }
+		}
+
+		/// <summary>
+		/// The image keeps no grip markers of its own; the editors that make them clear theirs.
+		/// </summary>
+		public void ClearMarkers()
+		{
+		}
+
+		/// <summary>
+		/// The image keeps no snap trace of its own; a snap tracker clears its own.
+		/// </summary>
+		public void ClearSnapTrace()
+		{
+		}
+
+		public void ClearSelection()
+		{
+			foreach (CADEntity entity in selectedEntities)
+				entity.Selected = false;
+			selectedEntities.Clear();
+		}
+
+		/// <summary>
+		/// Computes the drawing's extents from the bounds of the layout's entities.
+		/// </summary>
+		public void GetExtents()
+		{
+			extents = DRect.BadRect;
+			foreach (CADEntity entity in currentLayout.Entities)
+				extents.Add(entity.Box);
+		}
+
+		/// <summary>
+		/// Takes the entity out of the drawing and out of the selection.
+		/// </summary>
+		public void RemoveEntity(CADEntity entity)
+		{
+			converter.Entities.Remove(entity);
+			if (selectedEntities.Remove(entity))
+				entity.Selected = false;
+		}
+	}
+}

@@ -1,0 +1,32 @@
+using System;
+
+namespace CADImport
+{
+	/// <summary>
+	/// Selects the image's entities and keeps the undo records of the edits made to them.
+	/// </summary>
+	public class CADSelector
+	{
+		private readonly CADImage image;
+		private readonly CADUndoStorage storage = new CADUndoStorage();
+		internal CADSelectionMatrix cab = new CADSelectionMatrix();
+
+		public CADSelector(CADImage image)
+		{
+			this.image = image;
+		}
+
+		public CADUndoStorage Storage
+		{
+			get { return storage; }
+		}
+
+		public void DoSelectEntity(CADEntity entity)
+		{
+			if (entity == null || image.SelectedEntities.Contains(entity))
+				return;
+			entity.Selected = true;
+			image.SelectedEntities.Add(entity);
+		}
+	}
+}

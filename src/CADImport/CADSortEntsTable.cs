@@ -1,0 +1,12 @@
+using System;
+
+namespace CADImport
+{
+	/// <summary>
+	/// The draw order of a drawing's entities.
+	/// </summary>
+	[Serializable]
+	public class CADSortEntsTable : CADEntity
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace CADImport.GBR
+{
+	/// <summary>
+	/// The shape of a Gerber aperture.
+	/// </summary>
+	public enum ApertureType
+	{
+	}
+}
