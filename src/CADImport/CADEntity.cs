@@ -44,6 +44,8 @@ namespace CADImport
 
 		public int Flags { get; set; }
 
+		public double LineWeight { get; set; }
+
 		public virtual bool Visibility
 		{
 			get { return fVisibility; }
@@ -113,6 +115,7 @@ namespace CADImport
 			extrusion = source.extrusion;
 			color = source.Color;
 			Flags = source.Flags;
+			LineWeight = source.LineWeight;
 			point = source.point;
 		}
 

@@ -1,0 +1,25 @@
+using CADImport;
+
+namespace App.CadWrappers
+{
+    internal partial class LineWrapper
+    {
+        /// <summary>
+        /// Writes an edit of the start point to the line and loads it again.
+        /// </summary>
+        private void joStartPointMethod(Point3D value)
+        {
+            (entity as CADLine).Point = new DPoint(value.X, value.Y, value.Z);
+            joPropGridMethod();
+        }
+
+        /// <summary>
+        /// Writes an edit of the end point to the line and loads it again.
+        /// </summary>
+        private void joEndPointMethod(Point3D value)
+        {
+            (entity as CADLine).Point1 = new DPoint(value.X, value.Y, value.Z);
+            joPropGridMethod();
+        }
+    }
+}

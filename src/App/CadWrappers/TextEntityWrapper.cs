@@ -1,0 +1,52 @@
+using System;
+using System.ComponentModel;
+using CADImport;
+using CADImport.FaceModule;
+
+namespace App.CadWrappers
+{
+    /// <summary>
+    /// Wraps a text entity and shows its text style.
+    /// </summary>
+    internal class TextEntityWrapper : EntityWrapper
+    {
+        internal TextEntityWrapper(CADEntity entity)
+            : base(entity)
+        {
+        }
+
+        [TypeConverter(typeof(TextStyleConverter))]
+        [Category("Text"), Description("Gets or sets a style of the text.")]
+        public virtual string TextStyle
+        {
+            get
+            {
+                CADStyle style = (entity as CADText).Style;
+                return style != null ? style.Name : String.Empty;
+            }
+            set
+            {
+                // Only a style the drawing has is taken.
+                if (AlreadyContain(value))
+                {
+                    (entity as CADText).Style = ObjEntity.cadImage.Converter.StyleByName(value);
+                    joPropGridMethod();
+                }
+            }
+        }
+
+        /// <summary>
+        /// True when the drawing has a text style of this name (the case does not count).
+        /// </summary>
+        protected bool AlreadyContain(string styleName)
+        {
+            foreach (CADEntity item in ObjEntity.cadImage.Converter.GetSection(ConvSection.Styles).Entities)
+            {
+                CADStyle style = item as CADStyle;
+                if (style != null && String.Compare(style.Name, styleName, StringComparison.OrdinalIgnoreCase) == 0)
+                    return true;
+            }
+            return false;
+        }
+    }
+}
