@@ -1,7 +1,5 @@
 using System.IO.Compression;
 using CADImport;
-using CADImport.Classes;
-using CADImport.Professional.PropertyDialog;
 
 namespace Editing {
     /// <summary>

@@ -10,6 +10,7 @@ namespace CADImport.FaceModule
 		BlockRecords = 2,
 		Layers = 3,
 		LTypes = 4,
-		Styles = 5
+		Styles = 5,
+		DimStyles = 6
 	}
 }
