@@ -21,12 +21,13 @@ namespace CADImport
 			get { return storage; }
 		}
 
+		/// <summary>
+		/// Marks the entity selected; the caller puts it in the image's SelectedEntities.
+		/// </summary>
 		public void DoSelectEntity(CADEntity entity)
 		{
-			if (entity == null || image.SelectedEntities.Contains(entity))
-				return;
-			entity.Selected = true;
-			image.SelectedEntities.Add(entity);
+			if (entity != null)
+				entity.Selected = true;
 		}
 	}
 }

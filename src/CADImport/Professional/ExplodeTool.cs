@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using CADImport.Tool;
 using CADImport;
 using CADImport.FaceModule;
 
@@ -421,7 +420,7 @@ namespace CADImport.Professional
                     entTransformed = ent1;
                 }
 
-                entTransformed.Loaded(this.Container.Converter);
+                this.Container.Converter.Loads(entTransformed);
                 ents.Add(entTransformed);
             }
 
@@ -447,8 +446,6 @@ namespace CADImport.Professional
 
                 Container.Converter.Loads(entity);
                 cad.Add(entity);
-
-                this.Container.Selector.Storage.AddCommand(cad, Operation.Create);
             }
 
             if (ent.Closed)
@@ -457,8 +454,8 @@ namespace CADImport.Professional
 
                 Container.Converter.Loads(entity);
                 cad.Add(entity);
-                this.Container.Selector.Storage.AddCommand(cad, Operation.Create);
             }
+            this.Container.Selector.Storage.AddCommand(cad, Operation.Create);
             this.Container.RemoveEntity(ent);
 
             // The pieces are added to the converter's entity list, not to the current layout as in

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
-using CADImport.Tool;
 using CADImport;
 
 namespace CADImport.Professional
@@ -182,10 +181,13 @@ namespace CADImport.Professional
                 return false;
 
             int count = polyToJoin.Vertexes.Count - 1;
-            // The shared vertex is skipped so it is not doubled: appending starts at index 1 and
-            // prepending stops one before the last vertex.
+            // The shared vertex is skipped so it is not doubled: appending starts at index 1 (the
+            // shared vertex takes the skipped one's bulge) and prepending stops one before the last.
             if (Poly_ready3)
+            {
+                (poly.Vertexes[poly.Vertexes.Count - 1] as CADVertex).Bulge = (polyToJoin.Vertexes[0] as CADVertex).Bulge;
                 poly.Vertexes.AddRange(polyToJoin.Vertexes.GetRange(1, count));
+            }
             else if (Poly_ready1)
                 poly.Vertexes.InsertRange(0, polyToJoin.Vertexes.GetRange(0, count));
             else if (Poly_ready2)
@@ -198,6 +200,7 @@ namespace CADImport.Professional
             else if (Poly_ready4)
             {
                 ReverseArcEnts(polyToJoin.Vertexes);
+                (poly.Vertexes[poly.Vertexes.Count - 1] as CADVertex).Bulge = (polyToJoin.Vertexes[0] as CADVertex).Bulge;
                 poly.Vertexes.AddRange(polyToJoin.Vertexes.GetRange(1, count));
             }
 
@@ -217,7 +220,8 @@ namespace CADImport.Professional
         private void ReverseArcEnts(CADEntityCollection ents)
         {
             // Each bulge moves to the next vertex with its sign flipped before the list is
-            // reversed, so every arc stays on its own segment and curves the same way.
+            // reversed, so every arc stays on its own segment and curves the same way; the first
+            // vertex, which becomes the last, keeps none.
             for (int i = ents.Count - 2; i >= 0; i--)
             {
                 CADVertex firstVertex = ents[i] as CADVertex;
@@ -227,6 +231,7 @@ namespace CADImport.Professional
                     secondVertex.Bulge = -firstVertex.Bulge;
                 }
             }
+            (ents[0] as CADVertex).Bulge = 0;
             ents.Reverse();
         }
 
