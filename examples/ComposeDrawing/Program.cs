@@ -1,12 +1,14 @@
 using System;
 using CADImport;
 using CADImport.FaceModule;
+using CADImport.Professional;
 
 namespace ComposeDrawing
 {
 	/// <summary>
 	/// Composes a small drawing (a layer, a line, an arc, a polyline with a bulge, a block and an
-	/// insert of it), loads it and prints each entity and the drawing's extents.
+	/// insert of it), loads it and prints each entity and the drawing's extents; then explodes the
+	/// insert and joins two touching lines into a polyline, printing the drawing after each step.
 	/// </summary>
 	internal static class Program
 	{
@@ -28,9 +30,23 @@ namespace ComposeDrawing
 			Add(image, new CADLine { Point = new DPoint(0, 0, 0), Point1 = new DPoint(10, 0, 0), Layer = walls });
 			Add(image, new CADArc { Point = new DPoint(10, 5, 0), Radius = 5, StartAngle = 270, EndAngle = 90 });
 			Add(image, polyline);
-			Add(image, new CADInsert { Block = block, Point = new DPoint(4, 0, 0), Angle = 90 });
+			CADInsert insert = new CADInsert { Block = block, Point = new DPoint(4, 0, 0), Angle = 90 };
+			Add(image, insert);
 			image.GetExtents();
 			Print("The drawing", image);
+
+			image.Selector.DoSelectEntity(insert);
+			image.SelectedEntities.Add(insert);
+			new ExplodeTool(image).ActivateTool();
+			Print("After exploding the insert", image);
+
+			CADLine first = new CADLine { Point = new DPoint(0, 20, 0), Point1 = new DPoint(10, 20, 0), Layer = walls };
+			CADLine second = new CADLine { Point = new DPoint(10, 20, 0), Point1 = new DPoint(10, 30, 0), Layer = walls };
+			Add(image, first);
+			Add(image, second);
+			new JoinTool(image, null).Join(first, second);
+			image.GetExtents();
+			Print("After joining two touching lines", image);
 		}
 
 		private static void Add(CADImage image, CADEntity entity)
@@ -46,7 +62,7 @@ namespace ComposeDrawing
 			{
 				Console.Write("  {0} #{1:X} on layer {2}:", entity.EntType, entity.Handle, entity.Layer.Name);
 				if (entity is CADLine)
-					Console.Write(" from ({0}) to ({1})", entity.Point, ((CADLine)entity).Point1);
+					Console.Write(" from ({0}) to ({1})", Round(entity.Point), Round(((CADLine)entity).Point1));
 				else if (entity is CADArc)
 					Console.Write(" centre ({0}), radius {1}, from ({2}) to ({3})", entity.Point, ((CADArc)entity).Radius,
 						Round(((CADArc)entity).StartPoint), Round(((CADArc)entity).EndPoint));
