@@ -80,6 +80,12 @@ namespace CADImport
 		}
 
 		/// <summary>
+		/// The rectangle of the control, in pixels, that the extents are drawn onto (y up in the
+		/// drawing, down on the screen); the painter's GetPoint and the rulers map through it.
+		/// </summary>
+		public System.Drawing.RectangleF DrawRect { get; set; }
+
+		/// <summary>
 		/// Pixels per drawing unit (a unit is a millimetre) at 96 dots per inch.
 		/// </summary>
 		public double MMToPixelX

@@ -233,7 +233,7 @@ namespace Editing {
                     SegmentCompleted = true;
                     // Distance and Angle here are the values computed while moving to this end
                     // point.
-                    CurrentSegment = new Segment(Points[0], Points[1], "Distance = " + Distance.ToString(), bsc.Painter);
+                    CurrentSegment = new Segment(Points[0], Points[1], "Distance = " + Distance.ToString(), Image.Painter);
                     Segments.Add(CurrentSegment);
                     SegmentMeasures.Add(MeasureFormat.FormatSegment(Segments.Count, Points[0], Points[1], Distance, Angle, Settings.Precision));
                     var currSegmentMeasures = new List<string>();
@@ -483,7 +483,7 @@ namespace Editing {
                     // the click is dropped and ClickCount is not advanced.
                     if (Points.Count > 1) {
                         SegmentCompleted = true;
-                        CurrentSegment = new Segment(Points[0], Points[1], "Distance = " + Distance.ToString(), bsc.Painter);
+                        CurrentSegment = new Segment(Points[0], Points[1], "Distance = " + Distance.ToString(), Image.Painter);
                         Segments.Add(CurrentSegment);
                         SegmentMeasures.Add(MeasureFormat.FormatSegment(Segments.Count, Points[0], Points[1], Distance, Angle, Settings.Precision));
                     } else {
@@ -516,7 +516,7 @@ namespace Editing {
                 Segments.RemoveAt(Segments.Count - 1);
             }
 
-            Segments.Add(new Segment(p1, p2, "Perimeter = " + Perimeter.ToString(), bsc.Painter));
+            Segments.Add(new Segment(p1, p2, "Perimeter = " + Perimeter.ToString(), Image.Painter));
             // A ClickCount of zero stops mouse moves from tracking. A null CurrentSegment keeps a
             // second middle press from closing again.
             ClickCount = 0;
@@ -622,7 +622,7 @@ namespace Editing {
             DPoint p2 = vertices[vertices.Count - 1];
             // Length of the closing segment, rounded to the chosen precision.
             decimal distance = MeasureFormat.Round(DPoint.Distance(p2, p1), Settings.Precision);
-            Segments.Add(new Segment(p2, p1, "Distance = " + distance.ToString(), bsc.Painter));
+            Segments.Add(new Segment(p2, p1, "Distance = " + distance.ToString(), Image.Painter));
             // The perimeter in the text includes the closing segment, but the Perimeter property
             // is left unchanged. Angle is the value from the last mouse move.
             SegmentMeasures.Add(MeasureFormat.FormatSegment(Segments.Count, p2, p1, distance, Angle, Settings.Precision) + "| Perimeter = " +
@@ -632,7 +632,7 @@ namespace Editing {
             MeasureHistory.Add(currSegmentMeasures);
             // AreaPolygon copies the vertex list, so clearing vertices later leaves the stored
             // figure intact.
-            polygons.Add(new AreaPolygon(vertices, "Area = " + Area.ToString(), bsc.Painter));
+            polygons.Add(new AreaPolygon(vertices, "Area = " + Area.ToString(), Image.Painter));
         }
 
         /// <summary>

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace Editing {
+    internal partial class PolyRuler2 {
+        protected void DrawSegments(List<Segment> segments, Graphics g) {
+            foreach (Segment segment in segments) {
+                DrawSegment(g, segment);
+            }
+        }
+    }
+}
