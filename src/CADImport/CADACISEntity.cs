@@ -534,10 +534,9 @@ namespace CADImport
             _trypEndLine = _SubStringsList[FindPos];
             CADEllipse Ellipse = new CADEllipse();
             Convertor.OnCreate(Ellipse);
-            // The endpoints are transformed without the translation so that they stay in the same
-            // frame as the axis vectors. The centre, however, uses the full transform.
-            _EndPoint1 = _TransformWithoutOffset.PtXMat(_fromta[0]);
-            _EndPoint0 = _TransformWithoutOffset.PtXMat(_fromta[1]);
+            // The endpoints already carry the full transform (GetPoint), like the centre below.
+            _EndPoint1 = _fromta[0];
+            _EndPoint0 = _fromta[1];
             _LexSize = _trypEndLine.Length;
             int count = 0;
             _SpacePos = PatternBegin(chrLineDelimiter, _trypEndLine, 1);
@@ -879,8 +878,8 @@ namespace CADImport
                 else
                 {
                     indexof = GetAttributeCount(sLine);
-                    // Otherwise the vertex's point reference is the fourth field from the end.
-                    P = GetFieldIndex(index, indexof - 3);
+                    // Otherwise the vertex's point reference is the last field before '#'.
+                    P = GetFieldIndex(index, indexof - 2);
                 }
                 if (GetField(_SubStringsList[P], _AttributesPos[0]).IndexOf(PointToken) != -1)
                 {

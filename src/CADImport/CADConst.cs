@@ -16,7 +16,7 @@ namespace CADImport
 		/// Largest side, in pixels, of an exported raster image.
 		/// </summary>
 		public const int MaxRasterImageSize = 10000;
-		public static NumberFormatInfo ciNumberFormat = CultureInfo.InvariantCulture.NumberFormat;
+		public static NumberFormatInfo ciNumberFormat = (NumberFormatInfo)CultureInfo.InvariantCulture.NumberFormat.Clone();
 		public static CultureInfo culture = CultureInfo.InvariantCulture;
 		public static char cslSharp = '#';
 
