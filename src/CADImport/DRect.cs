@@ -32,9 +32,13 @@ namespace CADImport
 			set { right = left + value; }
 		}
 
+		/// <summary>
+		/// The height whichever of top and bottom is the larger: the raster dialog builds its
+		/// pixel sizes as new DRect(0, 0, width, height).
+		/// </summary>
 		public double Height
 		{
-			get { return top - bottom; }
+			get { return Math.Abs(top - bottom); }
 			set { bottom = top - value; }
 		}
 
