@@ -151,7 +151,7 @@ namespace Tests
 		{
 			CADRegion region = Load(Sab(Solid.Take(Solid.Length - 1)));
 
-			Assert.Equal(0, region.Entities.Count);
+			Assert.Empty(region.Entities);
 		}
 
 		[Fact]

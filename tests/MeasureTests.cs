@@ -14,12 +14,12 @@ namespace Tests
 		{
 			public void Down(MouseButtons button, int x, int y) { OnMouseDown(new MouseEventArgs(button, 1, x, y, 0)); }
 			public void Up(MouseButtons button, int x, int y) { OnMouseUp(new MouseEventArgs(button, 1, x, y, 0)); }
-			public void Move(int x, int y) { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, x, y, 0)); }
+			public void MoveTo(int x, int y) { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, x, y, 0)); }
 			public void Key(Keys key) { OnKeyDown(new KeyEventArgs(key)); }
-			public void Paint(Graphics g) { OnPaint(new PaintEventArgs(g, new Rectangle(0, 0, 100, 100))); }
+			public void PaintOn(Graphics g) { OnPaint(new PaintEventArgs(g, new Rectangle(0, 0, 100, 100))); }
 
 			// A left click at the pixel, after moving there.
-			public void Click(int x, int y) { Move(x, y); Down(MouseButtons.Left, x, y); Up(MouseButtons.Left, x, y); }
+			public void ClickAt(int x, int y) { MoveTo(x, y); Down(MouseButtons.Left, x, y); Up(MouseButtons.Left, x, y); }
 		}
 
 		// MeasuresTools keeps the first image and control it is given, so all tests share them.
@@ -53,8 +53,8 @@ namespace Tests
 		public void LineRulerMeasuresOneSideOfA345Triangle()
 		{
 			tools.SetCurrentRuler(RulerType.Ruler);
-			canvas.Click(Ax, Ay);
-			canvas.Click(Cx, Cy);
+			canvas.ClickAt(Ax, Ay);
+			canvas.ClickAt(Cx, Cy);
 			IRulerMeasure ruler = tools.CurrentRuler;
 			Assert.True(ruler.IsFinished);
 			Assert.Equal(5m, ruler.GetDistance());
@@ -70,10 +70,10 @@ namespace Tests
 		public void PolyRulerAddsTheSidesIntoThePerimeterAndAMiddleClickClosesIt()
 		{
 			tools.SetCurrentRuler(RulerType.PolyRuler);
-			canvas.Click(Ax, Ay);
-			canvas.Click(Bx, By);
-			canvas.Click(Cx, Cy);
-			canvas.Click(Ax, Ay);
+			canvas.ClickAt(Ax, Ay);
+			canvas.ClickAt(Bx, By);
+			canvas.ClickAt(Cx, Cy);
+			canvas.ClickAt(Ax, Ay);
 			Assert.False(tools.CurrentRuler.IsFinished);
 			canvas.Down(MouseButtons.Middle, Ax, Ay);
 			Assert.True(tools.CurrentRuler.IsFinished);
@@ -95,9 +95,9 @@ namespace Tests
 		public void AreaRulerGivesTheAreaOfTheClosedPolygon()
 		{
 			tools.SetCurrentRuler(RulerType.AreaRuler);
-			canvas.Click(Ax, Ay);
-			canvas.Click(Bx, By);
-			canvas.Click(Cx, Cy);
+			canvas.ClickAt(Ax, Ay);
+			canvas.ClickAt(Bx, By);
+			canvas.ClickAt(Cx, Cy);
 			canvas.Down(MouseButtons.Middle, Cx, Cy);
 			canvas.Up(MouseButtons.Middle, Cx, Cy);
 			Assert.True(tools.CurrentRuler.IsFinished);
@@ -112,8 +112,8 @@ namespace Tests
 		public void EscapeClearsEverySegmentAndTheHistory()
 		{
 			tools.SetCurrentRuler(RulerType.Ruler);
-			canvas.Click(Ax, Ay);
-			canvas.Click(Cx, Cy);
+			canvas.ClickAt(Ax, Ay);
+			canvas.ClickAt(Cx, Cy);
 			canvas.Key(Keys.Escape);
 			Assert.Equal(0m, tools.CurrentRuler.GetDistance());
 			Assert.Empty(tools.CurrentRuler.GetAllMeasures());
@@ -124,8 +124,8 @@ namespace Tests
 		public void MeasuresAreRoundedToThePrecision()
 		{
 			tools.SetCurrentRuler(RulerType.Ruler);
-			canvas.Click(Ax, Ay);
-			canvas.Click(Ax + 3, Ay - 2);
+			canvas.ClickAt(Ax, Ay);
+			canvas.ClickAt(Ax + 3, Ay - 2);
 			// From (0,0) to (0.3,0.2): 0.3606 units at 33.690 degrees.
 			Assert.Equal(0.36m, tools.CurrentRuler.GetDistance());
 			Assert.Equal(33.69m, tools.CurrentRuler.GetAngle());
@@ -136,14 +136,14 @@ namespace Tests
 		public void PaintingTheControlDrawsTheMeasuredSegment()
 		{
 			tools.SetCurrentRuler(RulerType.Ruler);
-			canvas.Click(Ax, Ay);
-			canvas.Click(Bx, By);
+			canvas.ClickAt(Ax, Ay);
+			canvas.ClickAt(Bx, By);
 			using (Bitmap bitmap = new Bitmap(100, 100))
 			{
 				using (Graphics g = Graphics.FromImage(bitmap))
 				{
 					g.Clear(Color.White);
-					canvas.Paint(g);
+					canvas.PaintOn(g);
 				}
 				Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(15, 90).ToArgb());
 				Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(15, 20).ToArgb());
