@@ -53,6 +53,7 @@ namespace Tests
 			Assert.Equal("0", image.Converter.Entities[1].Layer.Name);
 
 			image.Selector.DoSelectEntity(insert);
+			image.SelectedEntities.Add(insert);
 			image.RemoveEntity(insert);
 			image.GetExtents();
 			Assert.Equal(3, image.CurrentLayout.Entities.Count);

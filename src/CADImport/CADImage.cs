@@ -18,7 +18,7 @@ namespace CADImport
 		public CADImage()
 		{
 			currentLayout = new CADLayout(converter.Entities);
-			selector = new CADSelector(this);
+			selector = new CADSelector();
 			painter = new CADPresenter(this);
 		}
 

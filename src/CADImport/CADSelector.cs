@@ -7,14 +7,8 @@ namespace CADImport
 	/// </summary>
 	public class CADSelector
 	{
-		private readonly CADImage image;
 		private readonly CADUndoStorage storage = new CADUndoStorage();
 		internal CADSelectionMatrix cab = new CADSelectionMatrix();
-
-		public CADSelector(CADImage image)
-		{
-			this.image = image;
-		}
 
 		public CADUndoStorage Storage
 		{
@@ -26,8 +20,7 @@ namespace CADImport
 		/// </summary>
 		public void DoSelectEntity(CADEntity entity)
 		{
-			if (entity != null)
-				entity.Selected = true;
+			entity.Selected = true;
 		}
 	}
 }
