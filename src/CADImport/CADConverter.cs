@@ -67,18 +67,29 @@ namespace CADImport
 
 		private T ItemByName<T>(ConvSection section, string name) where T : CADPenTableItem, new()
 		{
-			CADSection table = GetSection(section);
-			foreach (CADEntity entity in table.Entities)
+			T result = FindByName<T>(section, name);
+			if (result == null)
+			{
+				result = new T();
+				result.Name = name;
+				OnCreate(result);
+				GetSection(section).AddEntity(result);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The item of this name (the case does not count) in the section, or null.
+		/// </summary>
+		internal T FindByName<T>(ConvSection section, string name) where T : CADPenTableItem
+		{
+			foreach (CADEntity entity in GetSection(section).Entities)
 			{
 				T item = entity as T;
 				if (item != null && string.Compare(item.Name, name, StringComparison.OrdinalIgnoreCase) == 0)
 					return item;
 			}
-			T result = new T();
-			result.Name = name;
-			OnCreate(result);
-			table.AddEntity(result);
-			return result;
+			return null;
 		}
 	}
 }

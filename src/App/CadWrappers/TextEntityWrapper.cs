@@ -40,13 +40,7 @@ namespace App.CadWrappers
         /// </summary>
         protected bool AlreadyContain(string styleName)
         {
-            foreach (CADEntity item in ObjEntity.cadImage.Converter.GetSection(ConvSection.Styles).Entities)
-            {
-                CADStyle style = item as CADStyle;
-                if (style != null && String.Compare(style.Name, styleName, StringComparison.OrdinalIgnoreCase) == 0)
-                    return true;
-            }
-            return false;
+            return ObjEntity.cadImage.Converter.FindByName<CADStyle>(ConvSection.Styles, styleName) != null;
         }
     }
 }
