@@ -40,17 +40,19 @@ namespace Tests
 		{
 			using (SetRasterSizeForm form = Form(400, 200, 800, 400))
 			{
-				bool current = false;
+				bool current = false, boxesEnabled = true;
 				decimal width = 0, height = 0;
 				form.Shown += (s, e) =>
 				{
 					current = Get<RadioButton>(form, "rbCurrent").Checked;
+					boxesEnabled = Get<NumericUpDown>(form, "dupWidth").Enabled || Get<NumericUpDown>(form, "dupHeight").Enabled;
 					width = Get<NumericUpDown>(form, "dupWidth").Value;
 					height = Get<NumericUpDown>(form, "dupHeight").Value;
 					Get<Button>(form, "btok").PerformClick();
 				};
 				Assert.Equal(DialogResult.OK, form.ShowDialog());
 				Assert.True(current);
+				Assert.False(boxesEnabled);
 				Assert.Equal(800m, width);
 				Assert.Equal(400m, height);
 				Assert.Equal(800, form.SizeImage.Width);
@@ -64,6 +66,7 @@ namespace Tests
 			using (SetRasterSizeForm form = Form(400, 200, 800, 400))
 			{
 				form.Show();
+				Get<RadioButton>(form, "rbCustom").Checked = true;
 				NumericUpDown width = Get<NumericUpDown>(form, "dupWidth");
 				NumericUpDown height = Get<NumericUpDown>(form, "dupHeight");
 				width.Value = 1000;
@@ -110,8 +113,8 @@ namespace Tests
 			{
 				form.Show();
 				Get<RadioButton>(form, "rbOne").Checked = true;
-				Assert.Equal(400 / form.Image.MMToPixelX, form.SizeImage.Width, 6);
-				Assert.Equal(200 / form.Image.MMToPixelY, form.SizeImage.Height, 6);
+				Assert.Equal(400, form.SizeImage.Width, 6);
+				Assert.Equal(200, form.SizeImage.Height, 6);
 
 				Get<RadioButton>(form, "rbCustom").Checked = true;
 				Assert.True(Get<NumericUpDown>(form, "dupWidth").Enabled);

@@ -86,16 +86,20 @@ namespace CADImport
 		public System.Drawing.RectangleF DrawRect { get; set; }
 
 		/// <summary>
-		/// Pixels per drawing unit (a unit is a millimetre) at 96 dots per inch.
+		/// Drawing units per raster pixel along X: the model keeps no units or scale, so one
+		/// unit is one pixel and AbsWidth / MMToPixelX is the one-pixel-per-unit width.
 		/// </summary>
 		public double MMToPixelX
 		{
-			get { return 96 / 25.4; }
+			get { return 1; }
 		}
 
+		/// <summary>
+		/// Drawing units per raster pixel along Y, as MMToPixelX.
+		/// </summary>
 		public double MMToPixelY
 		{
-			get { return 96 / 25.4; }
+			get { return 1; }
 		}
 
 		/// <summary>
