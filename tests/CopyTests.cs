@@ -67,6 +67,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AClosedPolylineCopiesClosed()
+		{
+			CADPolyLine poly = new CADPolyLine { Closed = true };
+			poly.AddEntity(new CADVertex { Point = new DPoint(0, 0, 0) });
+			poly.AddEntity(new CADVertex { Point = new DPoint(5, 0, 0) });
+			Add(new CADImage(), poly);
+
+			Assert.True(((CADPolyLine)new CopyToOtherImageTool(new CADImage()).CopyEntity(poly)).Closed);
+		}
+
+		[Fact]
 		public void ATargetLayerOfTheSameNameInAnyCaseIsTaken()
 		{
 			CADImage source = new CADImage(), target = new CADImage();

@@ -155,6 +155,8 @@ namespace Tests
 			Assert.Equal("1.5; -2; 3", text);
 			Point3D point = (Point3D)converter.ConvertFromString(text);
 			Assert.Equal(new DPoint(1.5, -2, 3), new DPoint(point.X, point.Y, point.Z));
+			point = (Point3D)converter.ConvertFromString("10;20;30");
+			Assert.Equal(new DPoint(10, 20, 30), new DPoint(point.X, point.Y, point.Z));
 			Assert.Throws<ArgumentException>(() => converter.ConvertFromString("1.5 -2 3"));
 
 			Assert.IsType<Point3DExt>(TypeDescriptor.GetConverter(typeof(Point3DExt)).ConvertFromString(text));

@@ -100,6 +100,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PiecesOfAClosedPolylineAreOpenAndJoinIntoAnOpenPolyline()
+		{
+			CADPolyLine poly = Poly(true, 0, 0, 0, 10, 0, Math.Tan(Math.PI / 8), 20, 10, -1, 20, 20, 0);
+			CADImage image = Drawing(poly);
+			Pick(image, poly);
+
+			Assert.True(new ExplodeTool(image).ActivateTool());
+
+			Assert.Equal(4, image.Converter.Entities.Count);
+			Assert.All(All<CADArc>(image), arc => Assert.False(arc.Closed));
+			CADLine[] lines = All<CADLine>(image);
+			CADLine closing = lines.Single(l => l.Point.X == 20), first = lines.Single(l => l.Point.X == 0);
+			Assert.True(new JoinTool(image, null).Join(closing, first));
+
+			CADPolyLine joined = All<CADPolyLine>(image).Single();
+			Assert.Equal(new[] { new DPoint(20, 20, 0), new DPoint(0, 0, 0), new DPoint(10, 0, 0) }, joined.Vertexes.Select(v => v.Point));
+			Assert.False(joined.Closed);
+		}
+
+		[Fact]
 		public void ExplodedInsertEntitiesAreScaledTurnedAndPlaced()
 		{
 			CADBlock block = new CADBlock { Point = new DPoint(1, 0, 0) };

@@ -104,7 +104,8 @@ namespace CADImport
 		}
 
 		/// <summary>
-		/// Copies the state of source into this entity; the handle stays this entity's own.
+		/// Copies the state of source into this entity; the handle stays this entity's own, and
+		/// the flags (such as closed) are taken only from an entity of the same type.
 		/// </summary>
 		public virtual void AssignEntity(CADEntity source)
 		{
@@ -114,7 +115,8 @@ namespace CADImport
 			LineTypeScale = source.LineTypeScale;
 			extrusion = source.extrusion;
 			color = source.Color;
-			Flags = source.Flags;
+			if (source.EntType == EntType)
+				Flags = source.Flags;
 			LineWeight = source.LineWeight;
 			point = source.point;
 		}

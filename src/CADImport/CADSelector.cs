@@ -8,7 +8,7 @@ namespace CADImport
 	public class CADSelector
 	{
 		private readonly CADUndoStorage storage = new CADUndoStorage();
-		internal CADSelectionMatrix cab = new CADSelectionMatrix();
+		public CADSelectionMatrix cab = new CADSelectionMatrix();
 
 		public CADUndoStorage Storage
 		{

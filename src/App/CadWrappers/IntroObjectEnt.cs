@@ -196,8 +196,8 @@ namespace App.CadWrappers
             if (destinationType == typeof(string) && value is Point3D)
             {
                 Point3D pt = (Point3D)value;
-                // The separator is a semicolon followed by a space. ConvertFrom skips exactly two
-                // characters after each semicolon.
+                // The separator is a semicolon followed by a space. ConvertFrom takes the text after
+                // each semicolon, with or without the space.
                 return pt.X.ToString(CADConst.culture) + "; " + pt.Y.ToString(CADConst.culture) + "; " + pt.Z.ToString(CADConst.culture);
             }
             return base.ConvertTo(context, culture, value, destinationType);
@@ -216,12 +216,11 @@ namespace App.CadWrappers
                     // read from "2", and Z is read from the trimmed "3".
                     int i = s.IndexOf(";");
                     pt.X = double.Parse(s.Substring(0, i), CADConst.culture);
-                    // This assumes exactly one character follows each semicolon before the next
-                    // number. "1;2;3" loses the first digit of Y.
-                    s = s.Substring(i + 2, s.Length - (i + 2));
+                    // The number parse skips the spaces that may follow a semicolon.
+                    s = s.Substring(i + 1);
                     i = s.IndexOf(";");
                     pt.Y = double.Parse(s.Substring(0, i), CADConst.culture);
-                    s = s.Substring(i + 2, s.Length - (i + 2));
+                    s = s.Substring(i + 1);
                     pt.Z = double.Parse(s.Trim(), CADConst.culture);
                     return pt;
                 }
