@@ -212,7 +212,7 @@ namespace App.CadWrappers
                     string s = (string)value;
                     // 1; 2; 3
                     Point3D pt = new Point3D();
-                    // Example: for "1; 2; 3", X is read from "1", the rest becomes "2; 3", Y is
+                    // Example: for "1; 2; 3", X is read from "1", the rest becomes " 2; 3", Y is
                     // read from "2", and Z is read from the trimmed "3".
                     int i = s.IndexOf(";");
                     pt.X = double.Parse(s.Substring(0, i), CADConst.culture);
