@@ -211,14 +211,13 @@ namespace CadEntityReaders
       AddEntityToProxy(proxy, poly, ref subProxyProps, conv);
     }
     /// <summary>
-    /// Entities are inserted at the front, but their properties are appended, so entity and
-    /// property indexes no longer line up.
+    /// Entities and their properties are both inserted at the front, so their indexes line up.
     /// </summary>
     public static void InsertEntityInProxy ( CADProxy proxy, CADEntity ent, ref SubEntityProperties subProxyProps, CADConverter conv )
     {
       conv.OnCreate(ent);
       proxy.Entities.Insert(0, ent);
-      proxy.SubEntitiesProps.Add(subProxyProps);
+      proxy.SubEntitiesProps.Insert(0, subProxyProps);
       // Each entity keeps its own property object; the copy lets later records change settings
       // without touching entities already added.
       subProxyProps = Copy(subProxyProps);
@@ -257,7 +256,7 @@ namespace CadEntityReaders
       for ( int i = 0; i < count; i++ )
       {
         layer = conv.LTypes[i] as CADLineType;
-        string s = layer.Description.ToUpper();
+        string s = layer.Name.ToUpper();
         // BYBLOCK and BYLAYER entries are left out, so line type indexes count only the real line
         // types.
         if ( s != "BYBLOCK" && s != "BYLAYER" )

@@ -334,7 +334,7 @@ class PointReader : EntityReaderBase
     {
         var Point = (CADPoint)Entity;
 
-        Point.Point = ReadPoint(0 != (Flag & 4));
+        Point.Point = ReadPoint(0 == (Flag & 4));
 
         if (0 != (Opts & 1))
             Point.Extrusion = ReadPoint(true);

@@ -431,7 +431,7 @@ namespace GerberReader
 					p.X, p.Y
 				);
 				areaBoundary.Add((CADImport.CAD2DCurve)GerberGeometry.ejb(
-					num2, pt, angle, angle2
+					num2, pt, clockwise ? angle2 : angle, clockwise ? angle : angle2
 				));
 				centerOffsetX = 0.0;
 				centerOffsetY = 0.0;
@@ -500,13 +500,23 @@ namespace GerberReader
 			cAD2DBoundaryList.BoundaryType = 1;
 
 			CADImport.CAD2DPoint pt = new CADImport.CAD2DPoint(startX + centerOffsetX, startY + centerOffsetY);
+			// The center is mirrored by quadrant as in AddArc.
+			if (!isMultiQuadrant)
+			{
+				if (startX > endX && startY > endY)
+					pt.Y -= 2.0 * centerOffsetY;
+				else if (startX > endX || startY < endY)
+					pt.X -= 2.0 * centerOffsetX;
+			}
 			double num = (double)currentAperture.values[0] / 2.0;
 			CADImport.CAD2DPoint pt2 = new CADImport.CAD2DPoint(startX, startY);
 			CADImport.CAD2DPoint pt3 = new CADImport.CAD2DPoint(endX, endY);
 			double startParam = CADImport.CAD2DPoint.GetAngle(pt, pt2);
 			double endParam = CADImport.CAD2DPoint.GetAngle(pt, pt3);
 			double num2 = Math.Sqrt(CADImport.CADMath.Sqr(centerOffsetX) + CADImport.CADMath.Sqr(centerOffsetY));
-			if (!isMultiQuadrant)
+			// As in AddArc: single-quadrant mode swaps the start and end angles, and a clockwise
+			// arc swaps them (back).
+			if (!isMultiQuadrant != clockwise)
 			{
 				double num3 = startParam;
 				startParam = endParam;

@@ -18,7 +18,7 @@ namespace LargeIntegerRsa
 		public static string IntToHex(int val, int cn)
 		{
 			string res = val.ToString("X");
-			if (res.Length < cn)
+			while (res.Length < cn)
 				res = (char)'0' + res;
 			return res;
 		}
@@ -27,7 +27,7 @@ namespace LargeIntegerRsa
 		public string IntToHex(uint val, int cn)
 		{
 			string res = val.ToString("X");
-			if (res.Length < cn)
+			while (res.Length < cn)
 				res = '0' + res;
 			return res;
 		}
@@ -159,7 +159,7 @@ namespace LargeIntegerRsa
 			long temp;
 			int i;
 			uint carry = 0;
-			int maxInd = GetMaxIndex(aHugeInt1);
+			int maxInd = Math.Max(GetMaxIndex(aHugeInt1), GetMaxIndex(aHugeInt2));
 			uint[] ret = new uint[MAX_ARRAY_INDEX];
 			for ( i = 0; i < maxInd; i++ )
 			{
@@ -167,6 +167,8 @@ namespace LargeIntegerRsa
 				ret[i] = hcc(temp);
 				carry = hcb(temp);
 			}
+			if (i < ret.Length)
+				ret[i] = carry;
 			return ret;
 		}
 
@@ -258,6 +260,7 @@ namespace LargeIntegerRsa
 			switch (Compare(aHugeInt1, aHugeInt2))
 			{
 				case -1:
+					divMod = (uint[])aHugeInt1.Clone();
 					return ret;
 				case 0:
 					ret[0] = 1;
@@ -334,8 +337,6 @@ namespace LargeIntegerRsa
 			if (b[b.Length-1] == '1')
 				res = bs;
 			int start = b.Length - 2;
-			if (start < 0)
-				start = 0;
 			for(int i = start ; i >= 0; i--)
 			{
 				bs = MulHugeInt(bs, bs);
@@ -384,7 +385,7 @@ namespace LargeIntegerRsa
 			{
 				sim = hcc(aHugeInt1, simpList);
 				if (!sim)
-					IncHugeInt(aHugeInt1, 2);
+					aHugeInt1 = IncHugeInt(aHugeInt1, 2);
 				cn ++;
 				if (cn > 2147483646)
 					throw new Exception("GetSimpleDigit: can not find simple HugeInt");
@@ -499,7 +500,7 @@ namespace LargeIntegerRsa
 			}
 			if (instr.IndexOf('|') == instr.Length - 1)
 				instr = instr.Remove(instr.Length - 1, 1);
-			} catch (Exception) {}
+			} catch (Exception) { throw; }
 			return instr;
 		}
 	}

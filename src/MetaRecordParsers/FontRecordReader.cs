@@ -12,7 +12,9 @@ namespace MetaRecordParsers
         {
             FontObject font = new FontObject();
             string name = string.Empty;
-            for (int offset = 0x18; offset < arr.Length; offset += 2)
+            // The family name takes the number of characters given at offset 20; padding follows.
+            int end = Math.Min(arr.Length, 0x18 + 2 * ByteValueReader.GetInt32Value(arr, 20));
+            for (int offset = 0x18; offset < end; offset += 2)
             {
                 name = name + Convert.ToChar(ByteValueReader.GetInt16Value(arr, offset));
             }
@@ -33,9 +35,9 @@ namespace MetaRecordParsers
             font.m_bUnderlined = BinaryFieldReader.dke(arr, 11) != 0;
             font.m_bStrikeout = BinaryFieldReader.dke(arr, 12) != 0;
             font.m_weight = BinaryFieldReader.dkd(arr, 8);
-            font.m_escapement = BinaryFieldReader.dkd(arr, 12);
+            font.m_escapement = BinaryFieldReader.dkd(arr, 4);
             byte[] nameBytes = BinaryFieldReader.dkc(arr, 0x12, 0x20);
-            font.fontName = BitConverter.ToString(nameBytes);
+            font.fontName = System.Text.Encoding.Default.GetString(nameBytes);
             font.fontName = font.fontName.Replace(BinaryFieldReader.djo, "");
             if (font.m_bItalic)
             {

@@ -10,8 +10,8 @@ namespace MetaRecordParsers
         {
             PenObject pen = new PenObject();
             pen.wm = BinaryFieldReader.dkd(arr, 0);
-            pen.wn = BinaryFieldReader.hpc(arr, 8);
-            pen.wo = DXFExport.ColorToDXF(BinaryFieldReader.hph(arr, 16));
+            pen.wn = BinaryFieldReader.dkd(arr, 2);
+            pen.wo = DXFExport.ColorToDXF(BinaryFieldReader.hph(arr, 6));
             return pen;
         }
 

@@ -107,7 +107,7 @@ namespace MetaRecordParsers
                             x3 = mf.wb(this.xCoords[index + 2]);
                             y3 = mf.wc(this.yCoords[index + 2]);
                             closeFigure |= (this.pointTypes[index + 2] & 1) == 1;
-                            CADImport.Export.SimpleCADtoDXF.DXFPoint[] bezierPoints = new CADImport.Export.SimpleCADtoDXF.DXFPoint[4] { new CADImport.Export.SimpleCADtoDXF.DXFPoint((float)currentX, (float)currentY, 0f), new CADImport.Export.SimpleCADtoDXF.DXFPoint((float)x1, (float)y1, 0f), new CADImport.Export.SimpleCADtoDXF.DXFPoint((float)x2, (float)y2, 0f), new CADImport.Export.SimpleCADtoDXF.DXFPoint((float)x3, (float)y3, 0f) };
+                            CADImport.Export.SimpleCADtoDXF.DXFPoint[] bezierPoints = new CADImport.Export.SimpleCADtoDXF.DXFPoint[4] { new CADImport.Export.SimpleCADtoDXF.DXFPoint((float)mf.wb(currentX), (float)mf.wc(currentY), 0f), new CADImport.Export.SimpleCADtoDXF.DXFPoint((float)x1, (float)y1, 0f), new CADImport.Export.SimpleCADtoDXF.DXFPoint((float)x2, (float)y2, 0f), new CADImport.Export.SimpleCADtoDXF.DXFPoint((float)x3, (float)y3, 0f) };
                             this.dmb(mf, bezierPoints);
                             if (!closeFigure)
                             {

@@ -27,7 +27,7 @@ namespace MetaRecordParsers
         {
             this.ReadRecord(arr, emfTpRec);
             EmfTypeRecords recordType = emfTpRec;
-            if (recordType != EmfTypeRecords.Emf)
+            if (recordType != EmfTypeRecords.Emf && recordType != EmfTypeRecords.Wmf)
             {
                 return;
             }

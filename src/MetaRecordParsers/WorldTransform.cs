@@ -56,7 +56,9 @@ namespace MetaRecordParsers
             int thirdFlags = GetTypeObjectInt(val & 3840, 8);
             int highFlags = GetTypeObjectInt(val, 12);
             int offset = 20;
-            switch (lowFlags)
+            // Each set bit of a group adds its own field, in the order of the bits.
+            for (int bit = 1; bit < 16; bit <<= 1)
+            switch (lowFlags & bit)
             {
                 case 1:
                     {
@@ -83,7 +85,8 @@ namespace MetaRecordParsers
                         break;
                     }
             }
-            switch (secondFlags)
+            for (int bit = 1; bit < 16; bit <<= 1)
+            switch (secondFlags & bit)
             {
                 case 1:
                     {
@@ -110,7 +113,8 @@ namespace MetaRecordParsers
                         break;
                     }
             }
-            switch (thirdFlags)
+            for (int bit = 1; bit < 16; bit <<= 1)
+            switch (thirdFlags & bit)
             {
                 case 1:
                     {

@@ -405,7 +405,7 @@ namespace Snapping
                                 // Consecutive values in Points are read as coordinate pairs. dist
                                 // carries the best distance across all the rings, so the closest
                                 // edge over the whole figure wins.
-                                dcv(img, new DPoint(fig.Points[last + oneCount], fig.Points[last + 1], 0), new DPoint(fig.Points[last + oneCount + 2], fig.Points[last + oneCount + 3], 0), point, ref retPoint, box, ref dist, sCorr);
+                                dcv(img, new DPoint(fig.Points[last + oneCount], fig.Points[last + oneCount + 1], 0), new DPoint(fig.Points[last + oneCount + 2], fig.Points[last + oneCount + 3], 0), point, ref retPoint, box, ref dist, sCorr);
                             }
                             last += count;
                         }
