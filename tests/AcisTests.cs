@@ -51,7 +51,7 @@ namespace Tests
 			"vertex $-1 -1 $-1 $27 $33 #",
 			"ellipse-curve $-1 -1 $-1 (1,1,0) (0,0,1) (2,0,0) 0.5 #",
 			// Knots 0 and 1, each of multiplicity 3; every control point is followed by its weight.
-			"intcurve-curve $-1 -1 $-1 forward { full nurbs 3 open 2 0 3 1 3 (" + P135 + ") 1.0 (0,3,0) 1.0 (3,3,0) 1.0 (3,1,0) 1.0 } #",
+			"intcurve-curve $-1 -1 $-1 forward { full nurbs 3 open 2 0 3 1 3 (" + P135 + ") 1.0 (0,3,0) 1.0 (3,-1,0) 1.0 (3,1,0) 1.0 } #",
 			"point $-1 -1 $-1 (3,1,0) #",
 			"point $-1 -1 $-1 (" + P135 + ") #",
 		};
@@ -143,6 +143,7 @@ namespace Tests
 			Assert.Equal(new float[] { 0, 0, 0, 0, 1, 1, 1, 1 }, spline.Knots);
 			Assert.Equal(4, spline.ControlCount);
 			Near(new DPoint(7, 20, 0), spline.Controls[1]);
+			Near(new DPoint(11, 23, 0), spline.Controls[2]);
 			Near(new DPoint(9, 23, 0), spline.Controls[3]);
 		}
 

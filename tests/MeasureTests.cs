@@ -81,14 +81,18 @@ namespace Tests
 			Assert.EndsWith("| Perimeter = 12", tools.CurrentRuler.GetCurrentSegmentMeasures());
 		}
 
-		[Fact]
-		public void PolyRulerDropsAPressThatHasNoSegment()
+		[Theory]
+		[InlineData(RulerType.Ruler)]
+		[InlineData(RulerType.PolyRuler)]
+		public void ARulerDropsAPressThatHasNoSegment(RulerType type)
 		{
-			tools.SetCurrentRuler(RulerType.PolyRuler);
+			tools.SetCurrentRuler(type);
 			canvas.Down(MouseButtons.Left, Ax, Ay);
+			canvas.Up(MouseButtons.Left, Ax, Ay);
 			canvas.Down(MouseButtons.Left, Ax, Ay);
 			Assert.Empty(tools.CurrentRuler.GetCurrentRulerMeasures());
-			Assert.Equal(0m, ((IPolyRulerMeasure)tools.CurrentRuler).GetPerimeter());
+			if (tools.CurrentRuler is IPolyRulerMeasure poly)
+				Assert.Equal(0m, poly.GetPerimeter());
 		}
 
 		[Fact]

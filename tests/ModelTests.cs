@@ -101,6 +101,19 @@ namespace Tests
 			Assert.Equal(1, points[1].X, 9);
 			Assert.Equal(1, points[1].Y, 9);
 
+			// Degree 9, the highest IsBSpline takes: ten evenly spaced controls give t = 0.5 at x = 4.5.
+			points.Clear();
+			CADCollection<DPoint> ten = new CADCollection<DPoint>();
+			CADCollection<double> tenKnots = new CADCollection<double>();
+			for (int i = 0; i < 10; i++)
+			{
+				ten.Add(new DPoint(i, 0, 0));
+				tenKnots.Insert(0, 0);
+				tenKnots.Add(1);
+			}
+			generator.CreateBSpline(ten, tenKnots, null, 9);
+			Assert.Equal(4.5, points[1].X, 9);
+
 			points.Clear();
 			controls.Add(new DPoint(3, 2, 0));
 			CADCollection<double> knots = new CADCollection<double> { 0, 0, 0, 0, 1, 1, 1 };

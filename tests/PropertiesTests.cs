@@ -59,6 +59,11 @@ namespace Tests
 			Assert.Same(line.Layer, circle.Layer);
 			Assert.Equal("C", all.Layer);
 			Assert.Equal(0.5, circle.LineWeight);
+
+			ObjEntities none = new ObjEntities(new CADEntityCollection());
+			Assert.Equal("*Varies*", none.Color_type);
+			Assert.Equal("*Varies*", none.Layer);
+			Assert.Equal("*Varies*", none.Line_weight);
 		}
 
 		[Fact]

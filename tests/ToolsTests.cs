@@ -125,6 +125,7 @@ namespace Tests
 			CADBlock block = new CADBlock { Point = new DPoint(1, 0, 0) };
 			block.AddEntity(Line(1, 0, 2, 0));
 			block.AddEntity(Circle(2, 0, 1));
+			block.AddEntity(new CADText { Rotation = 30 });
 			CADInsert insert = new CADInsert { Block = block, Point = new DPoint(10, 10, 0), Angle = 90 };
 			insert.Scale = new DPoint(2, 2, 2);
 			CADImage image = Drawing(insert);
@@ -138,9 +139,33 @@ namespace Tests
 			CADCircle circle = All<CADCircle>(image).Single();
 			AssertPoint(10, 12, circle.Point);
 			Assert.Equal(2, circle.Radius, 6);
-			Assert.Equal(2, image.Selector.Storage.Commands.Single().EntityCollection.Count);
+			CADText text = All<CADText>(image).Single();
+			Assert.Equal(120, text.Rotation, 6);
+			Assert.Equal(0, text.ObliqueAngle);
+			Assert.Equal(3, image.Selector.Storage.Commands.Single().EntityCollection.Count);
 			Assert.Same(block, insert.Block);
 			Assert.Equal(new DPoint(1, 0, 0), ((CADLine)block.Entities[0]).Point);
+		}
+
+		[Fact]
+		public void NonUniformlyScaledInsertTurnsAnArcIntoVertices()
+		{
+			CADPolyLine poly = Poly(false, 0, 0, 1, 10, 0, 0);
+			CADBlock block = new CADBlock();
+			block.AddEntity(poly);
+			CADInsert insert = new CADInsert { Block = block };
+			insert.Scale = new DPoint(2, 1, 1);
+			CADImage image = Drawing(insert);
+			image.Converter.Loads(poly);
+
+			Assert.True(new ExplodeTool(image).Explode(insert));
+
+			CADPolyLine exploded = All<CADPolyLine>(image).Single();
+			Assert.All(exploded.Vertexes, v => Assert.Equal(0, ((CADVertex)v).Bulge));
+			Assert.Equal(poly.LinetypePattern.Count, exploded.Vertexes.Count);
+			// The middle of the half circle below (0,0)-(10,0), stretched along x.
+			AssertPoint(10, -5, exploded.Vertexes[exploded.Vertexes.Count / 2].Point);
+			AssertPoint(20, 0, exploded.Vertexes.Last().Point);
 		}
 
 		[Theory]
@@ -234,11 +259,13 @@ namespace Tests
 			Assert.Equal(Operation.Create, image.Selector.Storage.Commands.Single().operation);
 		}
 
-		[Fact]
-		public void JoiningAReversedPolylineKeepsItsArc()
+		[Theory]
+		[InlineData(new double[] { 10, 0, -1, 20, 0, 0 })]
+		[InlineData(new double[] { 20, 0, 1, 10, 0, 0 })]
+		public void JoiningAPolylineKeepsItsArcAtEitherEnd(double[] values)
 		{
 			CADPolyLine poly = Poly(false, 0, 0, 0, 10, 0, 0);
-			CADPolyLine reversed = Poly(false, 20, 0, 1, 10, 0, 0);
+			CADPolyLine reversed = Poly(false, values);
 			CADLine closing = Line(20, 0, 0, 0);
 			CADImage image = Drawing(poly, reversed, closing);
 			JoinTool tool = new JoinTool(image, null);

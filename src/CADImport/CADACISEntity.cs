@@ -187,9 +187,7 @@ namespace CADImport
                 fSelected = value;
                 foreach (CADEntity source in fEntities)
                 {
-                    // Every child is set to selected whatever value is assigned; only a later get
-                    // of an unselected group resets them.
-                    source.Selected = true;
+                    source.Selected = value;
                 }
             }
         }
@@ -247,7 +245,7 @@ namespace CADImport
         }
 
         //-----------------------------------------------------------------------------
-        private double GetDoubleVle(string S, int DvDble)
+        private double GetDoubleVle(string S, double DvDble)
         {
             double R;
             try
@@ -592,9 +590,9 @@ namespace CADImport
                 _SpacePos = (_SubRefOffs + 1);
             }
             while ((_Token.Length == 0) && (_SpacePos < sLine.Length));
-            // GetDoubleVle returns -1 when the token is not a number
-            Deky = GetDoubleVle(_Token, -1);
-            if (Deky == -1.0)
+            // GetDoubleVle returns NaN when the token is not a number
+            Deky = GetDoubleVle(_Token, double.NaN);
+            if (double.IsNaN(Deky))
             {
                 Deky = 0.0;
                 return 1;

@@ -103,14 +103,6 @@ namespace CADImport
 		}
 
 		/// <summary>
-		/// The number of segments a whole circle is drawn with.
-		/// </summary>
-		public int NumberOfPartsInCircle
-		{
-			get { return 64; }
-		}
-
-		/// <summary>
 		/// The image keeps no grip markers of its own; the editors that make them clear theirs.
 		/// </summary>
 		public void ClearMarkers()

@@ -171,12 +171,12 @@ namespace CADImport {
         }
 
         /// <summary>
-        /// The fixed 9x9 and 18-element tables limit degree to 8, which matches IsBSpline allowing
-        /// up to 9 only through degree+1 coefficients. Knots past the end read as 0.
+        /// The fixed 10x10 and 18-element tables hold degree up to 9, the highest IsBSpline allows.
+        /// Knots past the end read as 0.
         /// </summary>
         private void CreateBSpline_CoefDerived( CADCollection<double> knots, int degree, int i, double value, ref double[] result ) {
             int n = i - degree + 1;
-            double[,] a = new double[9, 9];
+            double[,] a = new double[10, 10];
             double[] T = new double[18];
 
             for( int k = 0; k <= 2 * degree - 1; k++ ) {

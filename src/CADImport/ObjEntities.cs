@@ -124,7 +124,6 @@ namespace CADImport
         {
             get
             {
-                // With an empty selection the check passes and objectList[0] throws.
                 if (ElementsColor())
                     return objectList[0].Color_type;
                 return type;
@@ -180,7 +179,7 @@ namespace CADImport
                 if (String.Compare(allEtities[0].Layer.LowStrName, allEtities[i].Layer.LowStrName) != 0)
                     return false;
             }
-            return true;
+            return allEtities.Count > 0;
         }
 
         bool ElementsColor()
@@ -190,7 +189,7 @@ namespace CADImport
                 if (allEtities[i].Color != allEtities[0].Color)
                     return false;
             }
-            return true;
+            return allEtities.Count > 0;
         }
 
         bool ElementLineWidth()
@@ -201,7 +200,7 @@ namespace CADImport
                 if (String.Compare(objectList[0].Line_weight, objectList[i].Line_weight, true) != 0)
                     return false;
             }
-            return true;
+            return objectList.Count > 0;
         }
 
         bool ElementRGB()
@@ -211,7 +210,7 @@ namespace CADImport
                 if (objectList[0].Color != objectList[i].Color)
                     return false;
             }
-            return true;
+            return objectList.Count > 0;
         }
 
         internal List<App.CadWrappers.TypeGroup> Groups

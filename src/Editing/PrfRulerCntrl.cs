@@ -119,7 +119,7 @@ namespace Editing {
         public void SetDefaultSettings() {
             Settings = new CADImport.Professional.RulerSettings() {
                 Color = System.Drawing.Color.Red,
-                Font = new System.Drawing.Font("SimSun.ttf", 10),
+                Font = new System.Drawing.Font("SimSun", 10),
                 IsViewSegmentValue = true,
                 IsViewStateBox = true,
                 IsVisibleDrawingLine = true,
@@ -225,11 +225,14 @@ namespace Editing {
                 SegmentCompleted = false;
                 IsMouseDown = true;
                 // The first click fixes the start point. The second click closes the segment at
-                // the end point that mouse moves have set.
+                // the end point that mouse moves have set; without a move it is dropped.
                 if (DownCnt == 0) {
                     StartMeasure();
                     SetPoint(0, e.X, e.Y);
                 } else {
+                    if (Points.Count < 2) {
+                        return;
+                    }
                     SegmentCompleted = true;
                     // Distance and Angle here are the values computed while moving to this end
                     // point.
@@ -479,9 +482,9 @@ namespace Editing {
                     StartMeasure();
                     SetPoint(0, e.X, e.Y);
                 } else {
-                    // Points[1] exists only after a mouse move has set an end point. Without it
-                    // the click is dropped and ClickCount is not advanced.
-                    if (Points.Count > 1) {
+                    // Points[1] exists only after a mouse move has set an end point. Without it, or
+                    // at the start point, the click is dropped and ClickCount is not advanced.
+                    if (Points.Count > 1 && Points[0] != Points[1]) {
                         SegmentCompleted = true;
                         CurrentSegment = new Segment(Points[0], Points[1], "Distance = " + Distance.ToString(), Image.Painter);
                         Segments.Add(CurrentSegment);
@@ -624,8 +627,8 @@ namespace Editing {
             decimal distance = MeasureFormat.Round(DPoint.Distance(p2, p1), Settings.Precision);
             Segments.Add(new Segment(p2, p1, "Distance = " + distance.ToString(), Image.Painter));
             // The perimeter in the text includes the closing segment, but the Perimeter property
-            // is left unchanged. Angle is the value from the last mouse move.
-            SegmentMeasures.Add(MeasureFormat.FormatSegment(Segments.Count, p2, p1, distance, Angle, Settings.Precision) + "| Perimeter = " +
+            // is left unchanged. The angle is the closing segment's.
+            SegmentMeasures.Add(MeasureFormat.FormatSegment(Segments.Count, p2, p1, distance, MeasureFormat.Round(DPoint.GetAngle(p2, p1), Settings.Precision), Settings.Precision) + "| Perimeter = " +
                 (Perimeter + distance).ToString() + "| Area = " + Area.ToString());
             var currSegmentMeasures = new List<string>();
             currSegmentMeasures.AddRange(SegmentMeasures);
@@ -642,9 +645,9 @@ namespace Editing {
             // Must run first. After a segment completes, it moves the end point into Points[0],
             // which is the vertex recorded here.
             base.Ctrl_MouseUp(sender, e);
-            // Each release while the figure is open records the current start point. The first
-            // release records the first click.
-            if (Points.Count > 0 && !IsPolylineClosed) {
+            // Each release while the figure is open records the current start point once. The
+            // first release records the first click.
+            if (Points.Count > 0 && !IsPolylineClosed && (vertices.Count == 0 || vertices[vertices.Count - 1] != Points[0])) {
                 vertices.Add(Points[0]);
             }
             bse.Invalidate();

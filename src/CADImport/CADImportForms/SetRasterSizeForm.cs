@@ -467,12 +467,12 @@ namespace CADImport.CADImportForms
                 // Height is recomputed from the width and Koef before the form closes. Any
                 // exception from the conversion or the range check is caught here.
                 dupHeight.Value = (decimal)(double)((double)dupWidth.Value / Koef);
+                DialogResult = DialogResult.OK;
             }
             catch(Exception)
             {
                 DialogResult = DialogResult.Cancel; 
             }
-            DialogResult = DialogResult.OK;
             Close();
         }
 
@@ -712,7 +712,7 @@ namespace CADImport.CADImportForms
             // chosen and clamped.
             SelectMaxLEmfBmpLayout();
             // Hides the one-pixel-per-unit choice when that size would exceed the output limit.
-            if(m_Image.AbsWidth / m_Image.MMToPixelY > MaxSizeConst.Width ||
+            if(m_Image.AbsWidth / m_Image.MMToPixelX > MaxSizeConst.Width ||
                m_Image.AbsHeight / m_Image.MMToPixelY > MaxSizeConst.Height)
                 rbOne.Enabled = false;
             else
@@ -731,7 +731,7 @@ namespace CADImport.CADImportForms
                 // Checked may already be true from the designer, in which case no CheckedChanged
                 // event fires, so the layout is applied explicitly on the next line.
                 rbCurrent.Checked = true;
-                SelectCurrentSizeRadioLayout();
+                OnRImageSizeChange(rbCurrent, EventArgs.Empty);
             }
         }
 	}

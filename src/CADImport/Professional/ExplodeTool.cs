@@ -163,7 +163,8 @@ namespace CADImport.Professional
         {
             EType res = Activator.CreateInstance(ent.GetType()) as EType;
 
-            res.AssignEntity(ent);
+            if (res != null)
+                res.AssignEntity(ent);
 
             return res;
         }
@@ -267,7 +268,7 @@ namespace CADImport.Professional
             if (blockRef is CADMText)
                 text.Rotation = blockRef.Angle;
             else
-                text.ObliqueAngle = blockRef.Angle;
+                text.Rotation = (ent.Rotation + blockRef.Angle) % 360;
             // Text height follows only the Y scale of the reference.
             text.Height *= blockRef.Scale.Y;
 
@@ -359,11 +360,13 @@ namespace CADImport.Professional
                 count++;
 
                 // A bulged vertex then loses its bulge, and the arc is rebuilt from the entity's
-                // linetype pattern points up to the image's circle subdivision count.
+                // linetype pattern points after this vertex, up to the next vertex. The pattern
+                // holds the vertices and arc points in order, so index count is the point after it.
                 if (vertex.Bulge != 0 && !IsUniform)
                 {
                     vertex.Bulge = 0;
-                    for (int n = count - 2; n < Image.NumberOfPartsInCircle; n++)
+                    DPoint next = ent.Vertexes[(i + 1) % ent.Vertexes.Count].Point;
+                    for (int n = count; n < ent.LinetypePattern.Count && ent.LinetypePattern[n] != next; n++)
                     {
                         CADVertex v = new CADVertex();
                         v.PointBase = ent.LinetypePattern[n].XMat(blockRef.ToOcs);
@@ -458,9 +461,7 @@ namespace CADImport.Professional
             this.Container.Selector.Storage.AddCommand(cad, Operation.Create);
             this.Container.RemoveEntity(ent);
 
-            // The pieces are added to the converter's entity list, not to the current layout as in
-            // the other explode paths.
-            this.Container.Converter.Entities.AddRange(cad);
+            this.Container.CurrentLayout.Entities.AddRange(cad);
             return true;
 
         }
