@@ -77,7 +77,7 @@ namespace Tests
 			return cutter;
 		}
 
-		// J4
+		// Explode
 
 		[Fact]
 		public void ExplodeToolTurnsTheSelectedPolylineIntoAnArcAndALine()
@@ -219,7 +219,7 @@ namespace Tests
 			Assert.Empty(image.Selector.Storage.Commands);
 		}
 
-		// J5
+		// Join
 
 		[Fact]
 		public void JoinToolJoinsTheLinePickedOnTheControl()
@@ -315,7 +315,7 @@ namespace Tests
 			Assert.Equal(3, image.Converter.Entities.Count);
 		}
 
-		// J6
+		// Radius
 
 		[Fact]
 		public void RadiusToolGivesThePickedCircleTheLengthOfTheLine()
@@ -380,7 +380,7 @@ namespace Tests
 			Assert.Equal(1, circle.Radius);
 		}
 
-		// J7
+		// Trim
 
 		[Fact]
 		public void TrimRemovesThePickedPieceOfALineBetweenTwoCuts()
