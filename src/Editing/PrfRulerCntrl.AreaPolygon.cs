@@ -2,7 +2,7 @@ using System.Drawing;
 using CADImport.Professional;
 
 namespace Editing {
-    internal partial class AreaRuler2 {
+    internal partial class AreaRuler {
         internal partial class AreaPolygon {
             /// <summary>
             /// Draws the closed outline in the settings' colour and pen width, and its text in the

@@ -86,7 +86,7 @@ namespace Editing {
         /// The wheel zooms the drawing: the segments are drawn again where their points now lie.
         /// </summary>
         protected void Control_MouseWheel(object sender, MouseEventArgs e) {
-            bse.Invalidate();
+            drawingControl.Invalidate();
         }
     }
 }

@@ -139,17 +139,17 @@ namespace Editing {
         protected override void SetHandlerSubscribe(bool subscribe) {
             base.SetHandlerSubscribe(subscribe);
             if (subscribe) {
-                bse.MouseMove += Control_MouseMove;
-                bse.KeyDown += Ctrl_KeyDown;
-                bse.MouseUp += Ctrl_MouseUp;
-                bse.Paint += Ctrl_Paint;
-                bse.MouseWheel += Control_MouseWheel;
+                drawingControl.MouseMove += Control_MouseMove;
+                drawingControl.KeyDown += Ctrl_KeyDown;
+                drawingControl.MouseUp += Ctrl_MouseUp;
+                drawingControl.Paint += Ctrl_Paint;
+                drawingControl.MouseWheel += Control_MouseWheel;
             } else {
-                bse.MouseMove -= Control_MouseMove;
-                bse.Paint -= Ctrl_Paint;
-                bse.KeyDown -= Ctrl_KeyDown;
-                bse.MouseUp -= Ctrl_MouseUp;
-                bse.MouseWheel -= Control_MouseWheel;
+                drawingControl.MouseMove -= Control_MouseMove;
+                drawingControl.Paint -= Ctrl_Paint;
+                drawingControl.KeyDown -= Ctrl_KeyDown;
+                drawingControl.MouseUp -= Ctrl_MouseUp;
+                drawingControl.MouseWheel -= Control_MouseWheel;
             }
         }
 
@@ -162,7 +162,7 @@ namespace Editing {
             Image.ClearSelection();
             Image.ClearMarkers();
             Image.ClearSnapTrace();
-            bse.Invalidate();
+            drawingControl.Invalidate();
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace Editing {
             Image.ClearSelection();
             Image.ClearMarkers();
 
-            if (bse != null) {
+            if (drawingControl != null) {
                 SetHandlerSubscribe(true);
             }
 
@@ -200,7 +200,7 @@ namespace Editing {
         public override void DeactivateTool() {
             IsActivated = false;
             ClearAll();
-            if (bse != null && bse != null) {
+            if (drawingControl != null) {
                 SetHandlerSubscribe(false);
             }
             base.DeactivateTool();
@@ -383,7 +383,7 @@ namespace Editing {
         public void DrawAllSegments() {
             // Stays on until ClearRuler or ClearAll resets it.
             ShowAllSegments = true;
-            bse.Invalidate();
+            drawingControl.Invalidate();
         }
 
         public List<DPoint[]> GetAllSegmentsPoints() {
@@ -401,7 +401,7 @@ namespace Editing {
             Segments.Clear();
             MeasureHistory.Clear();
             ShowAllSegments = false;
-            bse.Invalidate();
+            drawingControl.Invalidate();
         }
 
         #endregion
@@ -426,7 +426,7 @@ namespace Editing {
     /// <summary>
     /// Инструмент полилиния. Позволяет вычислять периметр полилинии
     /// </summary>
-    internal partial class PolyRuler2 : LineRuler, CADImport.Professional.IPolyRulerMeasure, CADImport.Professional.IRulerMeasure {
+    internal partial class PolyRuler : LineRuler, CADImport.Professional.IPolyRulerMeasure, CADImport.Professional.IRulerMeasure {
         protected bool IsPolylineClosed;
 
         /// <summary>
@@ -439,7 +439,7 @@ namespace Editing {
         /// </summary>
         public decimal Perimeter { get; set; }
 
-        public PolyRuler2(CADImport.CADImage cadImage, Control drawingControl) : base(cadImage, drawingControl) {
+        public PolyRuler(CADImport.CADImage cadImage, Control drawingControl) : base(cadImage, drawingControl) {
         }
 
         /// <summary>
@@ -545,7 +545,7 @@ namespace Editing {
                 ClickCount--;
                 SegmentCompleted = false;
             }
-            bse.Invalidate();
+            drawingControl.Invalidate();
         }
 
         protected override void Control_MouseMove(object sender, MouseEventArgs e) {
@@ -572,7 +572,7 @@ namespace Editing {
     /// <summary>
     /// Инструмент область. Позволяет вычислить площадь многоугольника
     /// </summary>
-    internal partial class AreaRuler2 : PolyRuler2, CADImport.Professional.IAreaRulerMeasure, CADImport.Professional.IPolyRulerMeasure, CADImport.Professional.IRulerMeasure {
+    internal partial class AreaRuler : PolyRuler, CADImport.Professional.IAreaRulerMeasure, CADImport.Professional.IPolyRulerMeasure, CADImport.Professional.IRulerMeasure {
 
         /// <summary>
         /// завершено ли измерение (вычеслена ли площадь)
@@ -601,7 +601,7 @@ namespace Editing {
 
         #region constructors
 
-        public AreaRuler2(CADImage cadImage, Control drawingControl) : base(cadImage, drawingControl) {
+        public AreaRuler(CADImage cadImage, Control drawingControl) : base(cadImage, drawingControl) {
             vertices = new List<DPoint>();
             polygons = new List<AreaPolygon>();
         }
@@ -650,7 +650,7 @@ namespace Editing {
             if (Points.Count > 0 && !IsPolylineClosed && (vertices.Count == 0 || vertices[vertices.Count - 1] != Points[0])) {
                 vertices.Add(Points[0]);
             }
-            bse.Invalidate();
+            drawingControl.Invalidate();
         }
 
         /// <summary>

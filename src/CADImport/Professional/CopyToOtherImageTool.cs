@@ -5,26 +5,25 @@ using Editing;
 namespace CADImport.Professional
 {
     /// <summary>
-    /// Copies entities into the image given to the constructor, which is the target of the copy
-    /// despite the field's name.
+    /// Copies entities into the image given to the constructor.
     /// </summary>
     public class CopyToOtherImageTool : Tool
     {
         #region [.Settings.]
 
-        private CADImage _sourceImage;
+        private CADImage _targetImage;
 
         #endregion [.Settings.]
 
         public CopyToOtherImageTool(CADImage image)
             : base(image, null)
         {
-            _sourceImage = image;
+            _targetImage = image;
         }
 
         public override bool ActivateTool()
         {
-            return !(_sourceImage == null);
+            return !(_targetImage == null);
         }
 
         /// <summary>
@@ -36,7 +35,7 @@ namespace CADImport.Professional
             CADGroup brs = baseCadImage.Converter.GetSection(ConvSection.BlockRecords);
             foreach (CADEntity entity in brs.Entities)
             {
-                _sourceImage.Converter.GetSection(ConvSection.BlockRecords).AddEntity(entity);
+                _targetImage.Converter.GetSection(ConvSection.BlockRecords).AddEntity(entity);
             }
         }
 
@@ -45,15 +44,15 @@ namespace CADImport.Professional
             List<CADEntity> resultEntitiesCollection = new List<CADEntity>();
 
             // For a null target image or an empty input the result is an empty list, never null.
-            if (_sourceImage != null && entsToCopy.Count > 0)
+            if (_targetImage != null && entsToCopy.Count > 0)
             {
-                EntityCopier cloneTool = new EntityCopier(_sourceImage, null);
+                EntityCopier cloneTool = new EntityCopier(_targetImage, null);
 
                 foreach (CADEntity entry in entsToCopy)
                 {
                     // Each copy is made with no copy context, so entities that share data are
                     // copied separately.
-                    resultEntitiesCollection.Add(cloneTool.CloneEntity(entry, _sourceImage.Converter, (EntityCopyContext)null, copyXData));
+                    resultEntitiesCollection.Add(cloneTool.CloneEntity(entry, _targetImage.Converter, null, copyXData));
                 }
             }
 

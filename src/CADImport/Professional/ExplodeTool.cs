@@ -54,7 +54,7 @@ namespace CADImport.Professional
                 case EntityType.ACADTable:
                     // A table is exploded through its block reference, so its cells come out as
                     // the block's entities.
-                    result = Explode((CADAcadTable)ent as CADInsert);
+                    result = Explode(ent as CADInsert);
                     break;
                 case EntityType.MText:
                     result = Explode(ent as CADMText);
@@ -197,7 +197,7 @@ namespace CADImport.Professional
                     return TransformEntity(ent as CADInsert, blockRef);
                
                 case EntityType.ACADTable:
-                    return TransformEntity((ent as CADAcadTable) as CADInsert, blockRef);
+                    return TransformEntity(ent as CADInsert, blockRef);
                 
                 case EntityType.Text:
                 case EntityType.Attdef:
@@ -208,11 +208,11 @@ namespace CADImport.Professional
                     return TransformEntity(ent as CADOLE2Frame, blockRef);
                 
                 default:
-                    CADEntity _entity = Clone<CADEntity>(ent);
+                    CADEntity entity = Clone<CADEntity>(ent);
 
-                    if (_entity is CADCustomVertex)
+                    if (entity is CADCustomVertex)
                     {
-                        CADCustomVertex vertex = _entity as CADCustomVertex;
+                        CADCustomVertex vertex = entity as CADCustomVertex;
 
                         // Vertices carry a single point, so only that point is mapped through the
                         // reference matrix.
@@ -223,9 +223,9 @@ namespace CADImport.Professional
                         // Other types are only shifted by the insertion point minus the block base
                         // point, so rotation and scale of the reference are not applied to them.
                         DPoint pt = blockRef.Point - blockRef.BasePoint;
-                        _entity.ChangeEntity(pt.X, pt.Y, pt.Z, Container.Converter);
+                        entity.ChangeEntity(pt.X, pt.Y, pt.Z, Container.Converter);
                     }
-                    return _entity;
+                    return entity;
             }
         }
 
@@ -236,24 +236,24 @@ namespace CADImport.Professional
         private CADEntity TransformEntity(CADOLE2Frame ent, CADInsert blockRef)
         {
             CADOLE2Frame ole2frame = Clone<CADOLE2Frame>(ent);
-            CADBlock _blk = new CADBlock();
-            _blk.Name = ent.EntName;
-            _blk.AddEntity(ole2frame);
-            this.Image.Converter.Loads(_blk);
-            this.Image.Converter.GetSection(ConvSection.Blocks).AddEntity(_blk);
+            CADBlock block = new CADBlock();
+            block.Name = ent.EntName;
+            block.AddEntity(ole2frame);
+            this.Image.Converter.Loads(block);
+            this.Image.Converter.GetSection(ConvSection.Blocks).AddEntity(block);
 
-            CADInsert blockRef1 = new CADInsert();
-            blockRef1.ToWcs = ent.ToWcs.XMat(blockRef.ToOcs);
-            blockRef1.Scale.X *= blockRef.Scale.X;
-            blockRef1.Scale.Y *= blockRef.Scale.Y;
-            blockRef1.Scale.Z *= blockRef.Scale.Z;
+            CADInsert frameRef = new CADInsert();
+            frameRef.ToWcs = ent.ToWcs.XMat(blockRef.ToOcs);
+            frameRef.Scale.X *= blockRef.Scale.X;
+            frameRef.Scale.Y *= blockRef.Scale.Y;
+            frameRef.Scale.Z *= blockRef.Scale.Z;
             // Angles add modulo 360, e.g. 300 + 90 gives 30.
-            blockRef1.Angle = (blockRef1.Angle + blockRef.Angle) % 360;
-            blockRef1.Block = _blk;
+            frameRef.Angle = (frameRef.Angle + blockRef.Angle) % 360;
+            frameRef.Block = block;
 
-            blockRef1.AddEntity(_blk);
+            frameRef.AddEntity(block);
 
-            return blockRef1;
+            return frameRef;
         }
 
         private CADEntity TransformEntity(CADText ent, CADInsert blockRef)
@@ -277,14 +277,14 @@ namespace CADImport.Professional
 
         private CADEntity TransformEntity(CADInsert ent, CADInsert blockRef)
         {
-            CADInsert inst1 = Clone<CADInsert>(ent);
-            inst1.ToWcs = ent.ToWcs.XMat(blockRef.ToOcs);
-            inst1.Scale.X *= blockRef.Scale.X;
-            inst1.Scale.Y *= blockRef.Scale.Y;
-            inst1.Scale.Z *= blockRef.Scale.Z;
-            inst1.Angle = (inst1.Angle + blockRef.Angle) % 360;
+            CADInsert insert = Clone<CADInsert>(ent);
+            insert.ToWcs = ent.ToWcs.XMat(blockRef.ToOcs);
+            insert.Scale.X *= blockRef.Scale.X;
+            insert.Scale.Y *= blockRef.Scale.Y;
+            insert.Scale.Z *= blockRef.Scale.Z;
+            insert.Angle = (insert.Angle + blockRef.Angle) % 360;
 
-            return inst1;
+            return insert;
         }
 
         private CADCircle TransformEntity(CADCircle ent, CADInsert blockRef)
@@ -298,29 +298,22 @@ namespace CADImport.Professional
                 circle.Radius *= blockRef.Scale.X;
 
 
-            CADArc _arc = circle as CADArc;
-            if (_arc != null)
+            CADArc arc = circle as CADArc;
+            if (arc != null)
             {
-                double endAngle, startAngle;
-                DPoint _point = new DPoint();
-
                 // Arc angles are recomputed from the transformed end points around the new centre,
                 // so the rotation of the reference is carried into the arc.
-                startAngle = (DPoint.GetAngle(_point, ((ent as CADArc).StartPoint.XMat(blockRef.ToOcs) - circle.Point)));
-                endAngle = (DPoint.GetAngle(new DPoint(), (ent as CADArc).EndPoint.XMat(blockRef.ToOcs) - circle.Point));
+                arc.StartAngle = DPoint.GetAngle(new DPoint(), (ent as CADArc).StartPoint.XMat(blockRef.ToOcs) - circle.Point);
+                arc.EndAngle = DPoint.GetAngle(new DPoint(), (ent as CADArc).EndPoint.XMat(blockRef.ToOcs) - circle.Point);
 
-                _arc.StartAngle = startAngle;
-                _arc.EndAngle = endAngle;
-
-                var _ellipse = _arc as CADEllipse;
-                if (_ellipse != null)
+                var ellipse = arc as CADEllipse;
+                if (ellipse != null)
                 {
-                    DPoint _majorAxis = new DPoint();
                     // The major axis is turned into an absolute point, transformed, then made
                     // relative again to the new centre.
-                    _majorAxis = ent.Point + _ellipse.MajorAxis;
-                    _majorAxis = _majorAxis.XMat(blockRef.ToOcs);
-                    _ellipse.MajorAxis = _majorAxis - _ellipse.Point;
+                    DPoint majorAxis = ent.Point + ellipse.MajorAxis;
+                    majorAxis = majorAxis.XMat(blockRef.ToOcs);
+                    ellipse.MajorAxis = majorAxis - ellipse.Point;
                 }
 
 
@@ -340,14 +333,14 @@ namespace CADImport.Professional
 
         private CADPolyLine TransformEntity(CADPolyLine ent, CADInsert blockRef)
         {
-            int count = 0;
+            int patternIndex = 0;
             CADPolyLine poly = Clone<CADPolyLine>(ent);
             poly.Vertexes.Clear();
             poly.LinetypePattern.Clear();
 
             // Bulges stay valid only under uniform scale with the default normal (0,0,1);
             // otherwise the arc segments are replaced by straight segments.
-            Boolean IsUniform = blockRef.Scale.X == blockRef.Scale.Y && blockRef.Scale.X == blockRef.Scale.Z &&
+            Boolean isUniform = blockRef.Scale.X == blockRef.Scale.Y && blockRef.Scale.X == blockRef.Scale.Z &&
                             blockRef.Normal.X == 0 && blockRef.Normal.Y == 0 && blockRef.Normal.Z == 1;
 
             for (int i = 0; i < ent.Vertexes.Count; i++)
@@ -357,20 +350,20 @@ namespace CADImport.Professional
 
                 vertex.PointBase = (ent.Vertexes[i] as CADVertex).PointBase.XMat(blockRef.ToOcs);
                 poly.Vertexes.Add(vertex);
-                count++;
+                patternIndex++;
 
                 // A bulged vertex then loses its bulge, and the arc is rebuilt from the entity's
                 // linetype pattern points after this vertex, up to the next vertex. The pattern
-                // holds the vertices and arc points in order, so index count is the point after it.
-                if (vertex.Bulge != 0 && !IsUniform)
+                // holds the vertices and arc points in order, so patternIndex is the point after it.
+                if (vertex.Bulge != 0 && !isUniform)
                 {
                     vertex.Bulge = 0;
                     DPoint next = ent.Vertexes[(i + 1) % ent.Vertexes.Count].Point;
-                    for (int n = count; n < ent.LinetypePattern.Count && ent.LinetypePattern[n] != next; n++)
+                    for (int n = patternIndex; n < ent.LinetypePattern.Count && ent.LinetypePattern[n] != next; n++)
                     {
                         CADVertex v = new CADVertex();
                         v.PointBase = ent.LinetypePattern[n].XMat(blockRef.ToOcs);
-                        count++;
+                        patternIndex++;
                         poly.Vertexes.Add(v);
                     }
                 }
@@ -383,44 +376,44 @@ namespace CADImport.Professional
         #region Explode
         private bool Explode(CADACISEntity ent)
         {
-            CADEntityCollection colEnts = new CADEntityCollection();
+            CADEntityCollection polylines = new CADEntityCollection();
 
-            foreach (CADEntity ent1 in ent.Entities)
+            foreach (CADEntity subEntity in ent.Entities)
             {
                 // Each sub-entity is cloned with the type of the original; a sub-entity that is
                 // not a polyline gives null and is skipped.
-                CADEntity ent2 = Clone<CADPolyLine>(ent1);
+                CADEntity polyCopy = Clone<CADPolyLine>(subEntity);
 
-                if (ent2 != null)
+                if (polyCopy != null)
                 {
-                    ent2.Loaded(this.Container.Converter);
-                    colEnts.Add(ent2);
+                    polyCopy.Loaded(this.Container.Converter);
+                    polylines.Add(polyCopy);
                 }
 
             }
 
             this.Container.RemoveEntity(ent);
             // The undo command is recorded before the entities are added to the layout.
-            this.Container.Selector.Storage.AddCommand(colEnts, Operation.Create);
-            this.Container.CurrentLayout.Entities.AddRange(colEnts);
+            this.Container.Selector.Storage.AddCommand(polylines, Operation.Create);
+            this.Container.CurrentLayout.Entities.AddRange(polylines);
 
             return true;
         }
 
         private bool Explode(CADInsert ent)
         {
-            CADEntityCollection block = ent.Block.Entities;
+            CADEntityCollection blockEntities = ent.Block.Entities;
             CADEntityCollection ents = new CADEntityCollection();
 
-            foreach (CADEntity ent1 in block)
+            foreach (CADEntity blockEntity in blockEntities)
             {
-                CADEntity entTransformed = TransformEntity(ent1, ent);
+                CADEntity entTransformed = TransformEntity(blockEntity, ent);
 
-                // When no transformed copy is produced the block's own entity is used, so it then
-                // belongs to the block and to the layout at once.
+                // When no transformed copy is produced the blockEntities's own entity is used, so it then
+                // belongs to the blockEntities and to the layout at once.
                 if (entTransformed == null)
                 {
-                    entTransformed = ent1;
+                    entTransformed = blockEntity;
                 }
 
                 this.Container.Converter.Loads(entTransformed);
@@ -437,7 +430,7 @@ namespace CADImport.Professional
 
         private bool Explode(CADPolyLine ent)
         {
-            CADEntityCollection cad = new CADEntityCollection();
+            CADEntityCollection segments = new CADEntityCollection();
             // Each pair of neighbouring vertices gives one line or arc, so n vertices give n-1
             // segments, plus one closing segment when the polyline is closed.
             for (int i = 0; i < ent.Vertexes.Count - 1; i++)
@@ -448,7 +441,7 @@ namespace CADImport.Professional
                 CADEntity entity = GetPenLine(ent, vertex1, vertex2);
 
                 Container.Converter.Loads(entity);
-                cad.Add(entity);
+                segments.Add(entity);
             }
 
             if (ent.Closed)
@@ -456,12 +449,12 @@ namespace CADImport.Professional
                 CADEntity entity = GetPenLine(ent, ent.Vertexes[ent.Vertexes.Count - 1] as CADVertex, ent.Vertexes[0] as CADVertex);
 
                 Container.Converter.Loads(entity);
-                cad.Add(entity);
+                segments.Add(entity);
             }
-            this.Container.Selector.Storage.AddCommand(cad, Operation.Create);
+            this.Container.Selector.Storage.AddCommand(segments, Operation.Create);
             this.Container.RemoveEntity(ent);
 
-            this.Container.CurrentLayout.Entities.AddRange(cad);
+            this.Container.CurrentLayout.Entities.AddRange(segments);
             return true;
 
         }

@@ -13,16 +13,16 @@ namespace CADImport.Professional
   /// </summary>
   public  class JoinTool : TwoEntitiesTool
     {
-        private static List<EntityType> entitiesWhichCanBeCAnBeSourceForJoin;
+        private static List<EntityType> joinSourceTypes;
 
         static JoinTool()
         {
-            entitiesWhichCanBeCAnBeSourceForJoin = new List<EntityType>(5);
-            entitiesWhichCanBeCAnBeSourceForJoin.Add(EntityType.Arc);
-            entitiesWhichCanBeCAnBeSourceForJoin.Add(EntityType.Line);
-            entitiesWhichCanBeCAnBeSourceForJoin.Add(EntityType.LWPolyline);
-            entitiesWhichCanBeCAnBeSourceForJoin.Add(EntityType.Polyline);
-            entitiesWhichCanBeCAnBeSourceForJoin.Add(EntityType.Spline);
+            joinSourceTypes = new List<EntityType>(5);
+            joinSourceTypes.Add(EntityType.Arc);
+            joinSourceTypes.Add(EntityType.Line);
+            joinSourceTypes.Add(EntityType.LWPolyline);
+            joinSourceTypes.Add(EntityType.Polyline);
+            joinSourceTypes.Add(EntityType.Spline);
         }
 
         public JoinTool(CADImage image, Control ctrl)
@@ -38,7 +38,7 @@ namespace CADImport.Professional
 
                 // Only the types in the source list may start a join; other types can optionally
                 // show a message.
-                if (!entitiesWhichCanBeCAnBeSourceForJoin.Contains(ent.EntType))
+                if (!joinSourceTypes.Contains(ent.EntType))
                 {
                     if (ToolsSettings.ShowJoinErrorMessage)
                         MessageBox.Show(ent.EntType.ToString() + " cannot be a source entity for Join", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -174,39 +174,39 @@ namespace CADImport.Professional
             if (polyToJoin.Closed)
                 return false;
 
-            bool Poly_ready1 = false, Poly_ready2 = false;
-            bool Poly_ready3 = false, Poly_ready4 = false;
+            bool startAtEnd = false, startAtStart = false;
+            bool endAtStart = false, endAtEnd = false;
 
-            if (!IsJoinElementsReady(poly, polyToJoin, ref Poly_ready2, ref Poly_ready1, ref Poly_ready3, ref Poly_ready4))
+            if (!IsJoinElementsReady(poly, polyToJoin, ref startAtStart, ref startAtEnd, ref endAtStart, ref endAtEnd))
                 return false;
 
             int count = polyToJoin.Vertexes.Count - 1;
             // The shared vertex is skipped so it is not doubled: appending starts at index 1 (the
             // shared vertex takes the skipped one's bulge) and prepending stops one before the last.
-            if (Poly_ready3)
+            if (endAtStart)
             {
                 (poly.Vertexes[poly.Vertexes.Count - 1] as CADVertex).Bulge = (polyToJoin.Vertexes[0] as CADVertex).Bulge;
                 poly.Vertexes.AddRange(polyToJoin.Vertexes.GetRange(1, count));
             }
-            else if (Poly_ready1)
+            else if (startAtEnd)
                 poly.Vertexes.InsertRange(0, polyToJoin.Vertexes.GetRange(0, count));
-            else if (Poly_ready2)
+            else if (startAtStart)
             {
                 // A reversed polyline also needs its bulges moved and their signs flipped so its
                 // arcs keep their shape.
-                ReverseArcEnts(polyToJoin.Vertexes);
+                ReverseVertices(polyToJoin.Vertexes);
                 poly.Vertexes.InsertRange(0, polyToJoin.Vertexes.GetRange(0, count));
             }
-            else if (Poly_ready4)
+            else if (endAtEnd)
             {
-                ReverseArcEnts(polyToJoin.Vertexes);
+                ReverseVertices(polyToJoin.Vertexes);
                 (poly.Vertexes[poly.Vertexes.Count - 1] as CADVertex).Bulge = (polyToJoin.Vertexes[0] as CADVertex).Bulge;
                 poly.Vertexes.AddRange(polyToJoin.Vertexes.GetRange(1, count));
             }
 
             // When both ends of the polyline meet both ends of the other one, the polyline is
             // closed and its duplicated last vertex is removed.
-            if ((Poly_ready2 && Poly_ready4) || (Poly_ready1 && Poly_ready3))
+            if ((startAtStart && endAtEnd) || (startAtEnd && endAtStart))
             {
                 poly.Closed = true;
                 poly.Vertexes.RemoveAt(poly.Vertexes.Count - 1);
@@ -217,22 +217,22 @@ namespace CADImport.Professional
             return true;
         }
 
-        private void ReverseArcEnts(CADEntityCollection ents)
+        private void ReverseVertices(CADEntityCollection vertices)
         {
             // Each bulge moves to the next vertex with its sign flipped before the list is
             // reversed, so every arc stays on its own segment and curves the same way; the first
             // vertex, which becomes the last, keeps none.
-            for (int i = ents.Count - 2; i >= 0; i--)
+            for (int i = vertices.Count - 2; i >= 0; i--)
             {
-                CADVertex firstVertex = ents[i] as CADVertex;
-                CADVertex secondVertex = ents[i + 1] as CADVertex;
+                CADVertex firstVertex = vertices[i] as CADVertex;
+                CADVertex secondVertex = vertices[i + 1] as CADVertex;
                 if (firstVertex != null && secondVertex != null)
                 {
                     secondVertex.Bulge = -firstVertex.Bulge;
                 }
             }
-            (ents[0] as CADVertex).Bulge = 0;
-            ents.Reverse();
+            (vertices[0] as CADVertex).Bulge = 0;
+            vertices.Reverse();
         }
 
         private bool JoinArcWithPolyLine(CADPolyLine poly, CADArc arc)
@@ -240,45 +240,43 @@ namespace CADImport.Professional
             // Ellipses cannot be stored as one bulge, so they are not joined.
             if (arc is CADEllipse)
                 return false;
-            bool Poly_ready1 = false, Poly_ready2 = false, Poly_ready3 = false, Poly_ready4 = false;
+            bool startAtEnd = false, endAtStart = false, startAtStart = false, endAtEnd = false;
 
-            // The flags are passed in a different order than in the line join, so the names
-            // Poly_ready1 to 4 mean different ends in each method.
-            if (!IsJoinElementsReady(poly, arc, ref Poly_ready3, ref Poly_ready1, ref Poly_ready2, ref Poly_ready4))
+            if (!IsJoinElementsReady(poly, arc, ref startAtStart, ref startAtEnd, ref endAtStart, ref endAtEnd))
                 return false;
 
             // Reverse the bulge when the arc is walked from its end point to its start point.
-            bool reverse = Poly_ready3 || Poly_ready4 ? true : false;
+            bool reverse = startAtStart || endAtEnd;
             double bulge = ComputeArcBulge(arc, reverse);
 
             // An arc touching both ends of the polyline closes it, and the closing segment takes
             // the arc's bulge.
-            if ((Poly_ready3 && Poly_ready4) || (Poly_ready1 && Poly_ready2))
+            if ((startAtStart && endAtEnd) || (startAtEnd && endAtStart))
             {
                 poly.Closed = true;
                 (poly.Vertexes[poly.Vertexes.Count - 1] as CADVertex).Bulge = bulge;
                 return true;
             }
 
-            CADVertex penultimateVertex = new CADVertex();
+            CADVertex arcEndVertex = new CADVertex();
 
-            if (Poly_ready2 || Poly_ready4)
+            if (endAtStart || endAtEnd)
             {
-                penultimateVertex.Point = Poly_ready2 ? arc.EndPoint : arc.StartPoint;
+                arcEndVertex.Point = endAtStart ? arc.EndPoint : arc.StartPoint;
 
-                poly.Vertexes.Add(penultimateVertex);
+                poly.Vertexes.Add(arcEndVertex);
                 (poly.Vertexes[poly.Vertexes.Count - 2] as CADVertex).Bulge = bulge;
             }
 
-            if (Poly_ready1 || Poly_ready3)
+            if (startAtEnd || startAtStart)
             {
-                penultimateVertex.Point = Poly_ready1 ? arc.StartPoint : arc.EndPoint;
+                arcEndVertex.Point = startAtEnd ? arc.StartPoint : arc.EndPoint;
 
-                poly.Vertexes.Insert(0, penultimateVertex);
+                poly.Vertexes.Insert(0, arcEndVertex);
                 (poly.Vertexes[0] as CADVertex).Bulge = bulge;
             }
 
-            penultimateVertex.Loaded(Container.Converter);
+            arcEndVertex.Loaded(Container.Converter);
 
             return true;
         }
@@ -290,27 +288,27 @@ namespace CADImport.Professional
         private bool JoinLineWithPolyLine(CADPolyLine poly, CADLine line)
         {
             CADVertex vertex = new CADVertex();
-            bool Poly_ready1 = false, Poly_ready2 = false, Poly_ready3 = false, Poly_ready4 = false;
-            if (!IsJoinElementsReady(poly, line, ref Poly_ready1, ref Poly_ready2, ref Poly_ready3, ref Poly_ready4))
+            bool startAtStart = false, startAtEnd = false, endAtStart = false, endAtEnd = false;
+            if (!IsJoinElementsReady(poly, line, ref startAtStart, ref startAtEnd, ref endAtStart, ref endAtEnd))
                 return false;
 
             // If the line links the first and last vertex, the polyline is only marked closed and
             // no vertex is added.
-            if ((Poly_ready1 && Poly_ready4) || (Poly_ready2 && Poly_ready3))
+            if ((startAtStart && endAtEnd) || (startAtEnd && endAtStart))
             {
                 poly.Closed = true;
                 return true;
             }
-            else if (Poly_ready1 || Poly_ready2)
+            else if (startAtStart || startAtEnd)
             {
-                vertex.Point = Poly_ready1 ? line.Point1 : line.Point;
+                vertex.Point = startAtStart ? line.Point1 : line.Point;
 
                 poly.Vertexes.Insert(0, vertex);
                 return true;
             }
-            else if (Poly_ready3 || Poly_ready4)
+            else if (endAtStart || endAtEnd)
             {
-                vertex.Point = Poly_ready3 ? line.Point1 : line.Point;
+                vertex.Point = endAtStart ? line.Point1 : line.Point;
 
                 poly.Vertexes.Add(vertex);
                 return true;
@@ -320,11 +318,9 @@ namespace CADImport.Professional
         }
 
         /// <summary>
-        /// Compares both polyline ends with both entity ends. The parameter names do not match the
-        /// points that are compared, so callers must pass their flags in the order of the checks
-        /// below.
+        /// Compares both polyline ends with both entity ends.
         /// </summary>
-        private bool IsJoinElementsReady(CADPolyLine poly, CADPenLine ent, ref bool polyStart_entEnd, ref bool polyStart_entStart, ref bool polyEnd_entEnd, ref bool polyEnd_entStart)
+        private bool IsJoinElementsReady(CADPolyLine poly, CADPenLine ent, ref bool polyStartAtEntStart, ref bool polyStartAtEntEnd, ref bool polyEndAtEntStart, ref bool polyEndAtEntEnd)
         {
             DPoint entStart, entEnd;
             switch (ent.EntType)
@@ -349,12 +345,12 @@ namespace CADImport.Professional
 
             // Only the first and last vertices are compared, so a polyline with no vertices would
             // fail here.
-            polyStart_entEnd = IsPointsEqual((poly.Vertexes[0] as CADVertex).Point, entStart);
-            polyStart_entStart = IsPointsEqual((poly.Vertexes[0] as CADVertex).Point, entEnd);
-            polyEnd_entEnd = IsPointsEqual((poly.Vertexes[poly.Vertexes.Count - 1] as CADVertex).Point, entStart);
-            polyEnd_entStart = IsPointsEqual((poly.Vertexes[poly.Vertexes.Count - 1] as CADVertex).Point, entEnd);
+            polyStartAtEntStart = IsPointsEqual((poly.Vertexes[0] as CADVertex).Point, entStart);
+            polyStartAtEntEnd = IsPointsEqual((poly.Vertexes[0] as CADVertex).Point, entEnd);
+            polyEndAtEntStart = IsPointsEqual((poly.Vertexes[poly.Vertexes.Count - 1] as CADVertex).Point, entStart);
+            polyEndAtEntEnd = IsPointsEqual((poly.Vertexes[poly.Vertexes.Count - 1] as CADVertex).Point, entEnd);
 
-            return (polyStart_entStart || polyStart_entEnd || polyEnd_entStart) || polyEnd_entEnd;
+            return (polyStartAtEntEnd || polyStartAtEntStart || polyEndAtEntEnd) || polyEndAtEntStart;
         }
 
         private CADPolyLine ConvertEntityToPolyLine(CADPenLine ent)
@@ -368,30 +364,30 @@ namespace CADImport.Professional
             {
                 case EntityType.Line:
                 case EntityType.Arc:
-                    CADPolyLine _polyLine = new CADPolyLine();
-                    _polyLine.AssignEntity(ent);
-                    CADVertex _startVertex = new CADVertex();
-                    CADVertex _endVertex = new CADVertex();
+                    CADPolyLine polyLine = new CADPolyLine();
+                    polyLine.AssignEntity(ent);
+                    CADVertex startVertex = new CADVertex();
+                    CADVertex endVertex = new CADVertex();
 
                     if (ent.EntType == EntityType.Line)
                     {
-                        _startVertex.PointBase = (ent as CADLine).Point;
-                        _endVertex.PointBase = (ent as CADLine).Point1;
+                        startVertex.PointBase = (ent as CADLine).Point;
+                        endVertex.PointBase = (ent as CADLine).Point1;
                     }
                     else
                     {
-                        _startVertex.Point = (ent as CADArc).StartPoint;
+                        startVertex.Point = (ent as CADArc).StartPoint;
                         // The bulge sits on the start vertex because it describes the segment that
                         // starts there.
-                        _startVertex.Bulge = ComputeArcBulge(ent as CADArc, false);
+                        startVertex.Bulge = ComputeArcBulge(ent as CADArc, false);
 
-                        _endVertex.Point = (ent as CADArc).EndPoint;
+                        endVertex.Point = (ent as CADArc).EndPoint;
                     }
 
-                    _polyLine.Vertexes.Add(_startVertex);
-                    _polyLine.Vertexes.Add(_endVertex);
+                    polyLine.Vertexes.Add(startVertex);
+                    polyLine.Vertexes.Add(endVertex);
 
-                    return _polyLine;
+                    return polyLine;
 
                 case EntityType.Spline:
                     CADSpline spline = ent as CADSpline;

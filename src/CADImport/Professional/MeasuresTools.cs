@@ -10,8 +10,8 @@ namespace CADImport.Professional
     {
         private static MeasuresTools _instance;
         private readonly LineRuler _lineRulerTool;
-        private readonly PolyRuler2 _polyRulerTool;
-        private readonly AreaRuler2 _areaRuler;
+        private readonly PolyRuler _polyRulerTool;
+        private readonly AreaRuler _areaRuler;
 
         public CADImage Image { get; set; }
 
@@ -26,8 +26,8 @@ namespace CADImport.Professional
         {
             Image = image;
             _lineRulerTool = new LineRuler(Image, drawingControl);
-            _polyRulerTool = new PolyRuler2(Image, drawingControl);
-            _areaRuler = new AreaRuler2(Image, drawingControl);
+            _polyRulerTool = new PolyRuler(Image, drawingControl);
+            _areaRuler = new AreaRuler(Image, drawingControl);
         }
 
         /// <summary>

@@ -9,12 +9,12 @@ namespace CADImport.Professional
 	/// </summary>
 	public class Tool
 	{
-		internal Control bse;
+		internal Control drawingControl;
 
 		public Tool(CADImage image, Control control)
 		{
 			Image = image;
-			bse = control;
+			drawingControl = control;
 		}
 
 		public CADImage Image { get; set; }
@@ -39,12 +39,12 @@ namespace CADImport.Professional
 
 		protected virtual void SetHandlerSubscribe(bool subscribe)
 		{
-			if (bse == null)
+			if (drawingControl == null)
 				return;
 			if (subscribe)
-				bse.MouseDown += Control_MouseDown;
+				drawingControl.MouseDown += Control_MouseDown;
 			else
-				bse.MouseDown -= Control_MouseDown;
+				drawingControl.MouseDown -= Control_MouseDown;
 		}
 
 		protected virtual void Control_MouseDown(object sender, MouseEventArgs e)

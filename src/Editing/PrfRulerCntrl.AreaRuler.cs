@@ -3,7 +3,7 @@ using System.Drawing;
 using CADImport;
 
 namespace Editing {
-    internal partial class AreaRuler2 {
+    internal partial class AreaRuler {
         /// <summary>
         /// The area of the polygon through the vertices (shoelace formula), rounded to the
         /// precision.
