@@ -162,11 +162,11 @@ namespace Tests
 			{
 				g.Clear(Color.White);
 				image.Painter.DrawTarget = g;
-				image.Selector.cab.SetSize(100, 100);
+				image.Selector.SelectionMatrix.SetSize(100, 100);
 				new Marker(null, 0, 7, new DPoint(3, 4, 0)).Paint(g, image);
 				Assert.Equal(Color.Yellow.ToArgb(), bitmap.GetPixel(Cx, Cy).ToArgb());
 				Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(Cx - 4, Cy).ToArgb());
-				Assert.Equal(Color.FromArgb(255, 0, 0, 7).ToArgb(), image.Selector.cab.Bitmap.GetPixel(Cx, Cy).ToArgb());
+				Assert.Equal(Color.FromArgb(255, 0, 0, 7).ToArgb(), image.Selector.SelectionMatrix.Bitmap.GetPixel(Cx, Cy).ToArgb());
 				// A hidden marker and one outside the clip bounds draw nothing.
 				new Marker(null, 0, 0, new DPoint(6, 4, 0)) { Visible = false }.Paint(g, image);
 				g.SetClip(new Rectangle(0, 0, 50, 100));

@@ -868,7 +868,7 @@ namespace CADImport
                 int P, indexof;
                 string sLine = _SubStringsList[index];
                 // find '#' in subString 
-                if (sLine.IndexOf(CADConst.cslSharp) == -1)
+                if (sLine.IndexOf(CADConst.HashChar) == -1)
                 {
                     P = GetNextIndex(index);
                     isParsing = P != 0;

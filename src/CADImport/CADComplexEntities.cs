@@ -32,9 +32,9 @@ namespace CADImport
         /// </summary>
         internal void RoundCoordinates()
         {
-            X = Math.Round(X, CADConst.d);
-            Y = Math.Round(Y, CADConst.d);
-            Z = Math.Round(Z, CADConst.d);
+            X = Math.Round(X, CADConst.RoundDigits);
+            Y = Math.Round(Y, CADConst.RoundDigits);
+            Z = Math.Round(Z, CADConst.RoundDigits);
         }
 
         /// <summary>
@@ -131,12 +131,12 @@ namespace CADImport
 
         private double Round(double a)
         {
-            return Math.Round(a, CADConst.d);
+            return Math.Round(a, CADConst.RoundDigits);
         }
 
         private float Round(float a)
         {
-            return (float)Math.Round((double)a, CADConst.d);
+            return (float)Math.Round((double)a, CADConst.RoundDigits);
         }
         public event VertexValueChange ChangeValue;
 
@@ -147,7 +147,7 @@ namespace CADImport
         }
 
         /// <summary>
-        /// Copies the vertex's world position, bulge and widths, each rounded to CADConst.d places.
+        /// Copies the vertex's world position, bulge and widths, each rounded to CADConst.RoundDigits places.
         /// Later edits change only this copy until a ChangeValue handler pushes them to the entity.
         /// </summary>
         internal Vertex3D(CADVertex _ver)

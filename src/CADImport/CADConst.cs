@@ -9,16 +9,16 @@ namespace CADImport
 	public static class CADConst
 	{
 		/// <summary>
-		/// Number of points of a vertex: X, Y, Z and the bulge.
+		/// Number of decimals that values shown in a property grid are rounded to.
 		/// </summary>
-		public const int d = 4;
+		public const int RoundDigits = 4;
 		/// <summary>
 		/// Largest side, in pixels, of an exported raster image.
 		/// </summary>
 		public const int MaxRasterImageSize = 10000;
 		public static NumberFormatInfo ciNumberFormat = (NumberFormatInfo)CultureInfo.InvariantCulture.NumberFormat.Clone();
 		public static CultureInfo culture = CultureInfo.InvariantCulture;
-		public static char cslSharp = '#';
+		public static char HashChar = '#';
 
 		/// <summary>
 		/// Disposes the object when it is disposable; null is ignored.

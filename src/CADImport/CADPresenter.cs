@@ -26,7 +26,7 @@ namespace CADImport
 		/// </summary>
 		public bool IsDrawOnBitMap
 		{
-			get { return image.Selector.cab.Graph != null; }
+			get { return image.Selector.SelectionMatrix.Graph != null; }
 		}
 
 		/// <summary>
@@ -45,9 +45,9 @@ namespace CADImport
 		/// Gives the hit matrix the brush of the marker: its colour carries the marker's index, so a
 		/// pixel of the matrix tells which marker lies there.
 		/// </summary>
-		internal void zg(Marker marker)
+		internal void SetMarkerBrush(Marker marker)
 		{
-			CADSelectionMatrix matrix = image.Selector.cab;
+			CADSelectionMatrix matrix = image.Selector.SelectionMatrix;
 			if (matrix.Brush != null)
 				matrix.Brush.Dispose();
 			matrix.Brush = new SolidBrush(Color.FromArgb(unchecked((int)0xFF000000) | marker.Index));

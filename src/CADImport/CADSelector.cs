@@ -8,7 +8,7 @@ namespace CADImport
 	public class CADSelector
 	{
 		private readonly CADUndoStorage storage = new CADUndoStorage();
-		public CADSelectionMatrix cab = new CADSelectionMatrix();
+		public CADSelectionMatrix SelectionMatrix = new CADSelectionMatrix();
 
 		public CADUndoStorage Storage
 		{

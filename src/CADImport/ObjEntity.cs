@@ -128,16 +128,16 @@ namespace CADImport
 		}
 
 		/// <summary>
-		/// The value rounded to CADConst.d places for the grid.
+		/// The value rounded to CADConst.RoundDigits places for the grid.
 		/// </summary>
 		protected float ConvertFrom(float value)
 		{
-			return (float)Math.Round(value, CADConst.d);
+			return (float)Math.Round(value, CADConst.RoundDigits);
 		}
 
 		protected double ConvertFrom(double value)
 		{
-			return Math.Round(value, CADConst.d);
+			return Math.Round(value, CADConst.RoundDigits);
 		}
 
 		/// <summary>

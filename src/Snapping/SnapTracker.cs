@@ -155,7 +155,7 @@ namespace Snapping
             if (!enabled)
                 return null;
             CADEntity ent = null;
-            object obj = img.Selector.cab.GetMatrix(x, y, true);
+            object obj = img.Selector.SelectionMatrix.GetMatrix(x, y, true);
             // A handle marker wins over the bare entity: its entity is used and its point is kept
             // for SetRealSnapPoint.
             if (obj is CADImport.Professional.Marker)
@@ -175,10 +175,10 @@ namespace Snapping
                 isObject = true;
                 // The search box is centred on the point the selector found, not on the cursor,
                 // and is 2 * prec wide; with prec 5 it spans from -5 to +5 pixels.
-                int prec = img.Selector.cab.Precision;
-                Point pt = img.Selector.cab.bzo;
+                int prec = img.Selector.SelectionMatrix.Precision;
+                Point pt = img.Selector.SelectionMatrix.bzo;
                 Rectangle rect = new Rectangle(pt.X - prec, pt.Y - prec, 2 * prec, 2 * prec);
-                DPoint obp = CADConst.CADUnProject(img.Selector.cab.bzo.X, img.Selector.cab.bzo.Y, img, false);
+                DPoint obp = CADConst.CADUnProject(img.Selector.SelectionMatrix.bzo.X, img.Selector.SelectionMatrix.bzo.Y, img, false);
                 realPoint = SetRealSnapPoint(img, ent, obp, pt, rect);
                 // When no snap rule matched, the drawing point comes from the raw cursor. Grid
                 // correction is applied only on the empty-space branch below.

@@ -64,7 +64,7 @@ namespace App.CadWrappers
 
         /// <summary>
         /// Builds the four vertex copies from the wrapped CADSolid. Each copy is rounded to
-        /// CADConst.d decimal places so the grid shows short values.
+        /// CADConst.RoundDigits decimal places so the grid shows short values.
         /// </summary>
         protected override void Initialize()
         {

@@ -103,7 +103,7 @@ namespace CADImport.Professional
             // later.
             if (img.Painter.IsDrawOnBitMap)
             {
-                img.Painter.zg(this);
+                img.Painter.SetMarkerBrush(this);
             }
             Point p = img.GDIPainter.GetPoint(markedPoint);
             if (!img.GDIPainter.DrawTarget.ClipBounds.Contains(p.X, p.Y))
@@ -121,9 +121,9 @@ namespace CADImport.Professional
             gr.DrawRectangle(Pens.Blue, r);
             if (img.Painter.IsDrawOnBitMap)
             {
-                img.Selector.cab.Graph.FillRectangle(img.Selector.cab.Brush, r);
+                img.Selector.SelectionMatrix.Graph.FillRectangle(img.Selector.SelectionMatrix.Brush, r);
             }
-            img.Painter.zg(this);
+            img.Painter.SetMarkerBrush(this);
         }
         #endregion
     }
