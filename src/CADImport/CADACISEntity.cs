@@ -54,9 +54,9 @@ namespace CADImport
             base.AssignEntity(source);
             if (source is CADMPolygon)
             {
-                CADMPolygon hat = source as CADMPolygon;
-                fFillColor = hat.fFillColor;
-                fOffset = hat.fOffset;
+                CADMPolygon polygon = source as CADMPolygon;
+                fFillColor = polygon.fFillColor;
+                fOffset = polygon.fOffset;
                 // An MPolygon is always closed, whatever the source says.
                 fClosed = true;
             }
@@ -127,28 +127,28 @@ namespace CADImport
 
         private bool bFlipped;
         private string sLine;
-        private string _trypEndLine;
+        private string _curveRecord;
 
         private int _LexSize;
-        private int _SpacePos;
+        private int _readPos;
         private int _DelimPos;
-        private int _LineLen;
+        private int _fieldLength;
         private int _AttrCount;
         private int _ExactCurve;
 
-        private DPoint _EndPoint1;
-        private DPoint _EndPoint0;
-        private DPoint _Center;
-        private double _Radius;
+        private DPoint _arcStart;
+        private DPoint _arcEnd;
+        private DPoint _controlPoint;
+        private double _readValue;
 
-        private int _SubRefOffs;
+        private int _tokenEnd;
         private string _Token;
         // By default it is true
         internal bool isParsing = true;
         internal StringBuilder rawData = new StringBuilder();
-        private StringBuilder _trypSB = new StringBuilder();
+        private StringBuilder _decodedText = new StringBuilder();
 
-        private DPoint[] _fromta = new DPoint[2];
+        private DPoint[] _edgeEnds = new DPoint[2];
         private int[] _AttributesPos = new int[5];
 
         //-----------------------------------------------------------------------------
@@ -174,9 +174,9 @@ namespace CADImport
                 // While unselected, every child is forced to unselected on each read.
                 if (!fSelected)
                 {
-                    foreach (CADEntity source in fEntities)
+                    foreach (CADEntity child in fEntities)
                     {
-                        source.Selected = false;
+                        child.Selected = false;
                     }
                 }
                 return fSelected;
@@ -185,9 +185,9 @@ namespace CADImport
             set 
             {
                 fSelected = value;
-                foreach (CADEntity source in fEntities)
+                foreach (CADEntity child in fEntities)
                 {
-                    source.Selected = value;
+                    child.Selected = value;
                 }
             }
         }
@@ -241,32 +241,32 @@ namespace CADImport
         {
             // Bit 3 (0x08) of Flags holds the flip state. The other bits are kept. The value comes
             // from the bFlipped field, not from the flip parameter.
-            Value.Flags = (byte)((Value.Flags & 0xf7) | Convert.ToByte(bFlipped) << 3);
+            Value.Flags = (Value.Flags & 0xf7) | Convert.ToByte(bFlipped) << 3;
         }
 
         //-----------------------------------------------------------------------------
-        private double GetDoubleVle(string S, double DvDble)
+        private double GetDoubleValue(string s, double defaultValue)
         {
             double R;
             try
             {
-                R = double.Parse(S, CADConst.ciNumberFormat);
+                R = double.Parse(s, CADConst.ciNumberFormat);
             }
             catch
             {
-                R = DvDble;
+                R = defaultValue;
             }
             return R;
         }
         //-----------------------------------------------------------------------------
-        private int PatternBegin(char ch, string Filestring, int begin)
+        private int PositionAfter(char ch, string text, int begin)
         {
             int pos = -1;
             // This returns the position just past ch. 0 means not found or begin is out of range,
             // so callers treat 0 as "no more fields".
-            if (Filestring.Length >= begin)
+            if (text.Length >= begin)
             {
-                pos = Filestring.IndexOf(ch, begin);
+                pos = text.IndexOf(ch, begin);
                 if (pos != -1)
                 {
                     return pos + 1;
@@ -276,29 +276,29 @@ namespace CADImport
         }
 
         //-----------------------------------------------------------------------------
-        private string GetPatternSS(string Filestring, int begin, ref int stringLength)
+        private string ReadField(string Filestring, int begin, ref int stringLength)
         {
             // The field runs from begin up to the next delimiter. The returned stringLength is its
             // length plus one, so adding it to begin skips the delimiter. When no delimiter
             // exists, the length works out negative or zero and the result is empty.
-            stringLength = PatternBegin(chrLineDelimiter, Filestring, begin) - begin - 1;
-            string stringz = string.Empty;
+            stringLength = PositionAfter(chrLineDelimiter, Filestring, begin) - begin - 1;
+            string field = string.Empty;
             if (stringLength > 0)
             {
                 if (Filestring.Length - begin >= stringLength)
                 {
-                    stringz = Filestring.Substring(begin, stringLength);
+                    field = Filestring.Substring(begin, stringLength);
                 }
             }
             stringLength = stringLength + 1;
-            return stringz;
+            return field;
         }
         //-----------------------------------------------------------------------------
-        private bool GetDouble(string stringz, ref int begin, ref double V)
+        private bool GetDouble(string text, ref int begin, ref double V)
         {
             string S;
             int I = 0;
-            S = GetPatternSS(stringz, begin, ref I);
+            S = ReadField(text, begin, ref I);
             begin = begin + I;
             if (IsDouble(S))
             {
@@ -312,13 +312,13 @@ namespace CADImport
         }
 
         //-----------------------------------------------------------------------------
-        private bool SeekDouble(string stringz, ref int begin, ref double V)
+        private bool SeekDouble(string text, ref int begin, ref double V)
         {
             // Each attempt consumes one field whether or not it parses. The loop therefore skips
             // non-numeric fields until a number is found, trying at most Length + 1 fields.
-            for (int n = 0; n <= stringz.Length; n++)
+            for (int n = 0; n <= text.Length; n++)
             {
-                if (GetDouble(stringz, ref begin, ref V))
+                if (GetDouble(text, ref begin, ref V))
                 {
                     return true;
                 }
@@ -363,7 +363,7 @@ namespace CADImport
         {
             string substring;
             int I = 0;
-            substring = GetPatternSS(S, begin, ref I);
+            substring = ReadField(S, begin, ref I);
             begin = begin + I;
             if (IsInteger(substring))
             {
@@ -411,7 +411,7 @@ namespace CADImport
                     // '#' ends a record: it is replaced by "#", the 0x7F field delimiter and CRLF,
                     // so every record later splits into its own line and its last field stays
                     // delimited.
-                    case '#':
+                    case chrAttribDelimiter:
                         result.Append(sLine);
                         continue;
                     case '\n':
@@ -421,7 +421,7 @@ namespace CADImport
                 }
                 result.Append(C);
             }
-            _trypSB = result;
+            _decodedText = result;
         }
         //-----------------------------------------------------------------------------
         private DPoint GetCoords()
@@ -429,12 +429,12 @@ namespace CADImport
             double[] f = { 0, 0, 0 };
             // Only the first coordinate may skip leading non-numeric fields. Y and Z must follow
             // it directly, and they keep 0 if they are not numeric.
-            if (!SeekDouble(sLine, ref _SpacePos, ref f[0]))
+            if (!SeekDouble(sLine, ref _readPos, ref f[0]))
             {
                 throw new FormatException();
             }
-            GetDouble(sLine, ref _SpacePos, ref f[1]);
-            GetDouble(sLine, ref _SpacePos, ref f[2]);
+            GetDouble(sLine, ref _readPos, ref f[1]);
+            GetDouble(sLine, ref _readPos, ref f[2]);
             return new DPoint(f[0], f[1], f[2]);
         }
         //-----------------------------------------------------------------------------
@@ -449,31 +449,31 @@ namespace CADImport
             Line.Layer = Layer;
             // bFlipped swaps the two edge endpoints, so a reversed coedge draws its line from the
             // second vertex to the first.
-            Line.Point = _fromta[Convert.ToInt32(bFlipped)];
-            Line.Point1 = _fromta[Convert.ToInt32(!bFlipped)];
+            Line.Point = _edgeEnds[Convert.ToInt32(bFlipped)];
+            Line.Point1 = _edgeEnds[Convert.ToInt32(!bFlipped)];
             Convertor.Loads(Line);
             fEntities.Add(Line);
         }
 
         //-----------------------------------------------------------------------------
-        private double GetAngleFromPoint(double top, double bottom)
+        private double GetAngleFromPoint(double y, double x)
         {
-            // This returns the angle in degrees (0..360) of the vector (bottom, top), using the
-            // signs to pick the quadrant. For example (-1, 1) gives 180 - 45 = 135. A near-zero
-            // bottom gives 90, or 270 when top is negative.
-            double av = Math.Abs(bottom);
-            double at = Math.Abs(top);
+            // This returns the angle in degrees (0..360) of the vector (x, y), using the signs to
+            // pick the quadrant. For example (-1, 1) gives 180 - 45 = 135. A near-zero x gives
+            // 90, or 270 when y is negative.
+            double absX = Math.Abs(x);
+            double absY = Math.Abs(y);
             double a;
-            Point bi = new Point(Convert.ToInt32((bottom) < 0),
-            Convert.ToInt32((top) < 0));
-            if (av < 1e-06)
+            Point negative = new Point(Convert.ToInt32((x) < 0),
+            Convert.ToInt32((y) < 0));
+            if (absX < 1e-06)
             {
-                a = (90) + ((180) * bi.Y);
+                a = (90) + ((180) * negative.Y);
             }
             else
             {
-                a = (180 / Math.PI) * Math.Atan(at / av);
-                switch ((bi.X << 1) + bi.Y)
+                a = (180 / Math.PI) * Math.Atan(absY / absX);
+                switch ((negative.X << 1) + negative.Y)
                 {
                     case 1:
                         {
@@ -499,62 +499,62 @@ namespace CADImport
         }
 
         //-----------------------------------------------------------------------------
-        private double GetAngle(CADEllipse Data, DPoint Center)
+        private double GetAngle(CADEllipse ellipse, DPoint arcPoint)
         {
-            double len = Math.Sqrt(Data.SMAxis.X * Data.SMAxis.X + Data.SMAxis.Y * Data.SMAxis.Y);
+            double len = Math.Sqrt(ellipse.SMAxis.X * ellipse.SMAxis.X + ellipse.SMAxis.Y * ellipse.SMAxis.Y);
             double Vy;
             double Vx;
             double Dy;
             double Dx;
             if (Math.Abs(len) > 1e-10)
             {
-                Vy = Data.SMAxis.Y / len;
-                Vx = Data.SMAxis.X / len;
+                Vy = ellipse.SMAxis.Y / len;
+                Vx = ellipse.SMAxis.X / len;
             }
             else
             {
                 // A zero-length major axis cannot define a direction, so 90 degrees is returned.
                 return 90.0;
             }
-            Dx = Center.X - Data.Point.X;
-            Dy = Center.Y - Data.Point.Y;
+            Dx = arcPoint.X - ellipse.Point.X;
+            Dy = arcPoint.Y - ellipse.Point.Y;
             // The offset from the centre is projected onto the major axis and onto its
             // perpendicular. The perpendicular part is divided by Ratio, so the angle is measured
             // on the unit circle of the ellipse. The factor 1024 scales both arguments equally and
             // does not change the angle.
-            return GetAngleFromPoint((1024.0 * (Dy * Vx - Dx * Vy)) / (len * Data.Ratio),
+            return GetAngleFromPoint((1024.0 * (Dy * Vx - Dx * Vy)) / (len * ellipse.Ratio),
                      (1024.0 * (Dx * Vx + Dy * Vy)) / len);
         }
 
         //-----------------------------------------------------------------------------
-        private void AddEllipse(int FindPos, CADConverter Convertor)
+        private void AddEllipse(int recordIndex, CADConverter Convertor)
         {
-            _trypEndLine = _SubStringsList[FindPos];
+            _curveRecord = _SubStringsList[recordIndex];
             CADEllipse Ellipse = new CADEllipse();
             Convertor.OnCreate(Ellipse);
             // The endpoints already carry the full transform (GetPoint), like the centre below.
-            _EndPoint1 = _fromta[0];
-            _EndPoint0 = _fromta[1];
-            _LexSize = _trypEndLine.Length;
+            _arcStart = _edgeEnds[0];
+            _arcEnd = _edgeEnds[1];
+            _LexSize = _curveRecord.Length;
             int count = 0;
-            _SpacePos = PatternBegin(chrLineDelimiter, _trypEndLine, 1);
+            _readPos = PositionAfter(chrLineDelimiter, _curveRecord, 1);
             // This skips _AttributesPos[1] - 1 delimited fields, which moves past the header so
             // that the centre coordinates start the remaining text.
-            while (_SpacePos > 0 && count < (_AttributesPos[1] - 1))
+            while (_readPos > 0 && count < (_AttributesPos[1] - 1))
             {
                 count++;
-                _SpacePos = PatternBegin(chrLineDelimiter, _trypEndLine, (_SpacePos + 1));
+                _readPos = PositionAfter(chrLineDelimiter, _curveRecord, (_readPos + 1));
             }
-            sLine = _trypEndLine.Substring(_SpacePos, (_LexSize - _SpacePos));
-            _SpacePos = 0;
+            sLine = _curveRecord.Substring(_readPos, (_LexSize - _readPos));
+            _readPos = 0;
             Ellipse.Point = _Transform.PtXMat(GetCoords());
             Ellipse.Extrusion = _TransformWithoutOffset.PtXMat(GetCoords());
             Ellipse.SMAxis = _TransformWithoutOffset.PtXMat(GetCoords());
-            if (!SeekDouble(sLine, ref _SpacePos, ref _Radius))
+            if (!SeekDouble(sLine, ref _readPos, ref _readValue))
             {
                 throw new FormatException();
             }
-            Ellipse.Ratio = _Radius;
+            Ellipse.Ratio = _readValue;
             if (DPoint.Extruded(Ellipse.Extrusion))
             {
                 // For an extruded ellipse, the axes and both endpoints are moved into the
@@ -562,13 +562,13 @@ namespace CADImport
                 // would measure them in the wrong plane.
                 CADExtrusion.DoPreExtrusion(ref Ellipse.SMAxis, Ellipse.Extrusion);
                 CADExtrusion.DoPreExtrusion(ref Ellipse.ClcAxis, Ellipse.Extrusion);
-                CADExtrusion.DoPreExtrusion(ref _EndPoint1, Ellipse.Extrusion);
-                CADExtrusion.DoPreExtrusion(ref _EndPoint0, Ellipse.Extrusion);
+                CADExtrusion.DoPreExtrusion(ref _arcStart, Ellipse.Extrusion);
+                CADExtrusion.DoPreExtrusion(ref _arcEnd, Ellipse.Extrusion);
             }
             // The start angle comes from the first edge vertex and the end angle from the second.
             // The flip flag is applied separately by SetFlip.
-            Ellipse.StartAngle = GetAngle(Ellipse, _EndPoint1);
-            Ellipse.EndAngle = GetAngle(Ellipse, _EndPoint0);
+            Ellipse.StartAngle = GetAngle(Ellipse, _arcStart);
+            Ellipse.EndAngle = GetAngle(Ellipse, _arcEnd);
             Ellipse.LineTypeScale = LineTypeScale;
             Ellipse.Color = penLine.Color;
             Ellipse.LineType = penLine.LineType;
@@ -579,50 +579,50 @@ namespace CADImport
             fEntities.Add(Ellipse);
         }
         //-----------------------------------------------------------------------------
-        private int FixOffset(ref double Deky)
+        private int ReadNextNumber(ref double value)
         {
             do
             {
                 // Empty fields (adjacent delimiters) are skipped until a non-empty token is found
                 // or the line ends.
-                _SubRefOffs = PatternBegin(chrLineDelimiter, sLine, _SpacePos) - 1;
-                _Token = sLine.Substring(_SpacePos, (_SubRefOffs - _SpacePos));
-                _SpacePos = (_SubRefOffs + 1);
+                _tokenEnd = PositionAfter(chrLineDelimiter, sLine, _readPos) - 1;
+                _Token = sLine.Substring(_readPos, (_tokenEnd - _readPos));
+                _readPos = (_tokenEnd + 1);
             }
-            while ((_Token.Length == 0) && (_SpacePos < sLine.Length));
-            // GetDoubleVle returns NaN when the token is not a number
-            Deky = GetDoubleVle(_Token, double.NaN);
-            if (double.IsNaN(Deky))
+            while ((_Token.Length == 0) && (_readPos < sLine.Length));
+            // GetDoubleValue returns NaN when the token is not a number
+            value = GetDoubleValue(_Token, double.NaN);
+            if (double.IsNaN(value))
             {
-                Deky = 0.0;
+                value = 0.0;
                 return 1;
             }
             return 0;
         }
         //-----------------------------------------------------------------------------
-        private void AddSpline(int FindPos, CADConverter Convertor)
+        private void AddSpline(int recordIndex, CADConverter Convertor)
         {
             int i = 0;
             int degree = 0;
             CADSpline Spline;
-            bool b;
+            bool hasWeights;
             double v;
 
-            _trypEndLine = _SubStringsList[FindPos];
+            _curveRecord = _SubStringsList[recordIndex];
             // "bldcur" adds a header before the knot data. When its next field is "open" or
             // "periodic", _DelimPos is set to -2 and no spline is built.
-            _DelimPos = _trypEndLine.IndexOf(BldcurToken);
+            _DelimPos = _curveRecord.IndexOf(BldcurToken);
             bool hasBldcur = _DelimPos != -1;
             #region Header Of Curve
             if (hasBldcur)
             {
-                GetPatternSS(_trypEndLine, _DelimPos, ref _LineLen);
-                _DelimPos = _DelimPos + _LineLen;
-                sLine = GetPatternSS(_trypEndLine, _DelimPos, ref _AttrCount);
+                ReadField(_curveRecord, _DelimPos, ref _fieldLength);
+                _DelimPos = _DelimPos + _fieldLength;
+                sLine = ReadField(_curveRecord, _DelimPos, ref _AttrCount);
 
                 if ((sLine != OpenToken) && (sLine != PeriodicToken))
                 {
-                    _DelimPos = _DelimPos + _LineLen;
+                    _DelimPos = _DelimPos + _fieldLength;
                 }
                 else
                 {
@@ -631,51 +631,51 @@ namespace CADImport
             }
             #endregion
             #region block Spline Data / Curves
-            sLine = _trypEndLine;
-            _SpacePos = sLine.IndexOf(OpenToken);
-            if (_SpacePos == -1)
+            sLine = _curveRecord;
+            _readPos = sLine.IndexOf(OpenToken);
+            if (_readPos == -1)
             {
-                _SpacePos = sLine.IndexOf(PeriodicToken);
+                _readPos = sLine.IndexOf(PeriodicToken);
             }
-            if (_SpacePos == -1)
+            if (_readPos == -1)
             {
-                _SpacePos = sLine.IndexOf(ClosedToken);
+                _readPos = sLine.IndexOf(ClosedToken);
             }
-            if ((_SpacePos != -1) && (_DelimPos != -2))
+            if ((_readPos != -1) && (_DelimPos != -2))
             {
                 Spline = new CADSpline();
                 Convertor.OnCreate(Spline);
-                int Ncln = 0;
-                _AttrCount = _SpacePos;
+                int knotTotal = 0;
+                _AttrCount = _readPos;
                 // The first integer after open/periodic/closed is taken as the knot count that
                 // bounds the knot loop below. A value larger than the line length is treated as
                 // corrupt.
-                if (!SeekInt(sLine, ref _SpacePos, ref degree) || degree > sLine.Length)
+                if (!SeekInt(sLine, ref _readPos, ref degree) || degree > sLine.Length)
                 {
                     throw new FormatException();
                 }
                 int max = degree + 2;
                 while (true)
                 {
-                    if (!SeekDouble(sLine, ref _SpacePos, ref _Radius))
+                    if (!SeekDouble(sLine, ref _readPos, ref _readValue))
                     {
                         throw new FormatException();
                     }
                     {
-                        GetInt(sLine, ref _SpacePos, ref i);
+                        GetInt(sLine, ref _readPos, ref i);
                         // Each knot value is stored once for each unit of its multiplicity, plus
                         // once more when the multiplicity is above 1. For example, knot 0 with
-                        // multiplicity 3 is stored 4 times. Ncln counts only the multiplicity
-                        // units.
+                        // multiplicity 3 is stored 4 times. knotTotal counts only the
+                        // multiplicity units.
                         if (i > 1)
                         {
-                            Spline.StoreKnotToList((float)_Radius);
+                            Spline.StoreKnotToList((float)_readValue);
                         }
                         while (i > 0)
                         {
-                            Spline.StoreKnotToList((float)_Radius);
+                            Spline.StoreKnotToList((float)_readValue);
                             i = i - 1;
-                            Ncln = Ncln + 1;
+                            knotTotal = knotTotal + 1;
                         }
                         degree = degree - 1;
                         if (degree <= 0)
@@ -688,48 +688,49 @@ namespace CADImport
                 _ExactCurve = Convert.ToInt32((sLine.IndexOf(ExactcurToken) != -1)
                         && (sLine.IndexOf(PeriodicToken) == -1));
                 _DelimPos = Convert.ToInt32(sLine.IndexOf(SurfIntCurToken) != -1);
-                b = sLine.IndexOf(NurbsToken) > -1;
+                hasWeights = sLine.IndexOf(NurbsToken) > -1;
 
                 // At least 2 knots are required, or 3 when a bldcur header is present; otherwise
                 // no spline is produced.
                 if (Spline.Knots != null && Spline.Knots.Count >= (2 + Convert.ToInt32(hasBldcur)))
                 {
                     degree = max;
-                    if (Ncln == degree && _ExactCurve != 0)
+                    if (knotTotal == degree && _ExactCurve != 0)
                     {
                         degree--;
                     }
                     if (_DelimPos != 0)
                     {
-                        degree = Ncln - 2;
+                        degree = knotTotal - 2;
                     }
-                    // When b is true, a weight double follows every control point and is read into
-                    // _Radius, then discarded.
-                    b = b || ((_ExactCurve != 0 || i != 0) && useControlPoints);
+                    // When hasWeights is true, a weight double follows every control point and is read
+                    // into _readValue, then discarded.
+                    hasWeights = hasWeights || ((_ExactCurve != 0 || i != 0) && useControlPoints);
 
                     do
                     {
                         degree = 0;
-                        this._Center = default(DPoint);
+                        this._controlPoint = default(DPoint);
                         // This reads up to three consecutive numbers as X, Y and Z. The loop's
-                        // step expression reads _Center[degree] after incrementing degree; this
-                        // happens before the degree < 3 test, so it indexes 3 on the third pass.
-                        for (v = 0.0; degree < 3 && FixOffset(ref v) == 0;
-                             degree++, v = this._Center[degree])
+                        // step expression reads _controlPoint[degree] after incrementing degree;
+                        // this happens before the degree < 3 test, so it indexes 3 on the third
+                        // pass.
+                        for (v = 0.0; degree < 3 && ReadNextNumber(ref v) == 0;
+                             degree++, v = this._controlPoint[degree])
                         {
-                            this._Center[degree] = v;
+                            this._controlPoint[degree] = v;
                         }
                         // Fewer than three numbers means the control-point list has ended.
                         if (degree < 3)
                         {
                             break;
                         }
-                        Spline.Controls.Add(_Transform.PtXMat(this._Center));
-                        if (b)
+                        Spline.Controls.Add(_Transform.PtXMat(this._controlPoint));
+                        if (hasWeights)
                         {
-                            GetDouble(sLine, ref _SpacePos, ref _Radius);
+                            GetDouble(sLine, ref _readPos, ref _readValue);
                         }
-                    } while (_SpacePos < sLine.Length);
+                    } while (_readPos < sLine.Length);
                     // A spline with fewer than two control points is discarded.
                     if (Spline.ControlCount < 2)
                     {
@@ -756,27 +757,27 @@ namespace CADImport
         }
 
         //-----------------------------------------------------------------------------
-        private string GetField(string sF, int pos)
+        private string GetField(string record, int pos)
         {
-            int _lineDelimPos, _LineLen, _DelimPos;
-            string sL = " ";
-            _LineLen = 0;
-            _DelimPos = -1;
+            int fieldStart, nextStart, fieldNo;
+            string field = " ";
+            nextStart = 0;
+            fieldNo = -1;
             do
             {
-                _lineDelimPos = _LineLen + 1;
-                _LineLen = PatternBegin(chrLineDelimiter, sF, _lineDelimPos);
-                _DelimPos = _DelimPos + 1;
-                if (_DelimPos == pos)
+                fieldStart = nextStart + 1;
+                nextStart = PositionAfter(chrLineDelimiter, record, fieldStart);
+                fieldNo = fieldNo + 1;
+                if (fieldNo == pos)
                 {
                     // Fields are numbered from 0, starting after position 0. When pos is past the
                     // last field, the result stays " ".
-                    sL = sF.Substring(_lineDelimPos - 1, _LineLen - _lineDelimPos);
+                    field = record.Substring(fieldStart - 1, nextStart - fieldStart);
                     break;
                 }
             }
-            while (_LineLen != 0);
-            return sL;
+            while (nextStart != 0);
+            return field;
         }
 
 
@@ -784,10 +785,10 @@ namespace CADImport
         private int GetAttributeCount(string line)
         {
             int i = 0;
-            int chrPos = PatternBegin(chrLineDelimiter, line, 1);
+            int chrPos = PositionAfter(chrLineDelimiter, line, 1);
             while (chrPos > 0)
             {
-                chrPos = PatternBegin(chrLineDelimiter, line, (chrPos + 1));
+                chrPos = PositionAfter(chrLineDelimiter, line, (chrPos + 1));
                 i++;
             }
             // Transform records that contain "rotate", "reflect" or "shear" are counted one field
@@ -800,10 +801,10 @@ namespace CADImport
         }
 
         //-----------------------------------------------------------------------------
-        // search for a index of a line in sb
-        private int GetFieldIndex(int SLine, int V)
+        // Returns the record index that field fieldNo of record recordIndex refers to ("$n").
+        private int GetReference(int recordIndex, int fieldNo)
         {
-            string s = GetField(_SubStringsList[SLine], V);
+            string s = GetField(_SubStringsList[recordIndex], fieldNo);
             // The leading '$' of a reference such as "$12" is removed before conversion.
             // Non-numeric text makes Convert.ToInt32 throw.
             s = s.Remove(0, 1);
@@ -811,10 +812,9 @@ namespace CADImport
         }
 
         //-----------------------------------------------------------------------------
-        private CADMatrix GetTransform(int SLine)
+        private CADMatrix GetTransform(int recordIndex)
         {
-            string st = _SubStringsList[SLine];
-            string text;
+            string st = _SubStringsList[recordIndex];
             // The matrix is read from a fixed position counted back from the end of the record.
             // Twelve numbers fill rows 0 to 3 and columns 0 to 2. The break at i + x == 5 stops
             // after B[3,2], so N is not advanced past the last value.
@@ -825,9 +825,8 @@ namespace CADImport
             {
                 for (int x = 0; x < 3; x++)
                 {
-                    text = GetField(st, N);
                     // Non-numeric matrix fields become 0.
-                    B[i, x] = GetDoubleVle(text, 0);
+                    B[i, x] = GetDoubleValue(GetField(st, N), 0);
                     if ((i + x) == 5)
                     {
                         break;
@@ -839,25 +838,25 @@ namespace CADImport
         }
 
         //-----------------------------------------------------------------------------
-        private DPoint GetPoint(int SLine)
+        private DPoint GetPoint(int recordIndex)
         {
             DPoint T;
             T = default(DPoint);
             int V = 0;
-            string sLine = _SubStringsList[SLine];
+            string sLine = _SubStringsList[recordIndex];
             string s = GetField(sLine, _AttributesPos[1]);
-            T.X = GetDoubleVle(s, V);
+            T.X = GetDoubleValue(s, V);
             s = GetField(sLine, _AttributesPos[2]);
-            T.Y = GetDoubleVle(s, V);
+            T.Y = GetDoubleValue(s, V);
             s = GetField(sLine, _AttributesPos[3]);
-            T.Z = GetDoubleVle(s, V);
+            T.Z = GetDoubleValue(s, V);
             return _Transform.PtXMat(T);
         }
 
         //-----------------------------------------------------------------------------
-        private bool IsVisited(int index, List<int> listt)
+        private bool IsVisited(int index, List<int> visited)
         {
-            return listt != null && listt.IndexOf(index) > -1;
+            return visited != null && visited.IndexOf(index) > -1;
         }
         //-----------------------------------------------------------------------------
         private DPoint GetCoordinates(int index, List<int> visited)
@@ -865,32 +864,31 @@ namespace CADImport
             DPoint T = DPoint.Empty;
             if (isParsing)
             {
-                int P, indexof;
+                int pointRef;
                 string sLine = _SubStringsList[index];
                 // find '#' in subString 
                 if (sLine.IndexOf(CADConst.HashChar) == -1)
                 {
-                    P = GetNextIndex(index);
-                    isParsing = P != 0;
+                    pointRef = GetNextIndex(index);
+                    isParsing = pointRef != 0;
                 }
                 else
                 {
-                    indexof = GetAttributeCount(sLine);
                     // Otherwise the vertex's point reference is the last field before '#'.
-                    P = GetFieldIndex(index, indexof - 2);
+                    pointRef = GetReference(index, GetAttributeCount(sLine) - 2);
                 }
-                if (GetField(_SubStringsList[P], _AttributesPos[0]).IndexOf(PointToken) != -1)
+                if (GetField(_SubStringsList[pointRef], _AttributesPos[0]).IndexOf(PointToken) != -1)
                 {
-                    T = GetPoint(P);
+                    T = GetPoint(pointRef);
                 }
-                else if (!IsVisited(P, visited))
+                else if (!IsVisited(pointRef, visited))
                 {
                     if (visited == null)
                     {
                         visited = new List<int>(64);
                     }
-                    visited.Add(P);
-                    T = GetCoordinates(P, visited);
+                    visited.Add(pointRef);
+                    T = GetCoordinates(pointRef, visited);
                 }
                 else
                 {
@@ -903,7 +901,7 @@ namespace CADImport
         //-----------------------------------------------------------------------------
         private int GetNextIndex(int index)
         {
-            string s = GetIndex(_SubStringsList[index]);
+            string s = GetTrailingNumber(_SubStringsList[index]);
             try
             {
                 return Convert.ToInt32(s);
@@ -914,11 +912,11 @@ namespace CADImport
             }
         }
         //-----------------------------------------------------------------------------
-        private string GetIndex(string sLine)
+        private string GetTrailingNumber(string sLine)
         {
             //  0123456789,.-
-            ArrayList hash = new ArrayList(new Char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', ',', '.', '-' });
-            int spos = sLine.IndexOf('#');
+            ArrayList numberChars = new ArrayList(new Char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', ',', '.', '-' });
+            int spos = sLine.IndexOf(chrAttribDelimiter);
             int pos2;
 
             if (spos > -1)
@@ -931,34 +929,34 @@ namespace CADImport
             }
             //---------------------------------------------------
             // algorythm : move the pointer (spos) to the left as long as the char "spos" is 
-            //             in (contained) in the hash table.
+            //             in (contained) in numberChars.
             //---------------------------------------------------
             spos = pos2 - 1; //  spos-1
             // This scans left over digits, ',', '.' and '-'. When the scan reaches index 0, the
             // result is "0", which GetNextIndex turns into 0.
-            while (spos > 0 && hash.IndexOf(sLine[spos]) != -1)
+            while (spos > 0 && numberChars.IndexOf(sLine[spos]) != -1)
             {
                 spos--;
             }
             // create substring
-            string ss;
+            string number;
             if (spos > 0)
             {
                 spos++;
-                ss = sLine.Substring(spos, pos2 - spos);
+                number = sLine.Substring(spos, pos2 - spos);
             }
             else
             {
-                ss = "0";
+                number = "0";
             }
-            return ss;
+            return number;
         }
         //-----------------------------------------------------------------------------
-        private void LoadCurveData(int SLine, CADConverter Convertor)
+        private void LoadCurveData(int recordIndex, CADConverter Convertor)
         {
             string[] acisCurveItems = { EllipseCurveToken, IntcurveCurveToken, StraightCurveToken };
             // Is it a ellipse , intcurv or straight curve?
-            string s = GetField(_SubStringsList[SLine], _AttributesPos[0]);
+            string s = GetField(_SubStringsList[recordIndex], _AttributesPos[0]);
             int q = 0;
             if (s.IndexOf(acisCurveItems[0]) != -1)
             {
@@ -980,7 +978,7 @@ namespace CADImport
                     {
                         try
                         {
-                            AddEllipse(SLine, Convertor);
+                            AddEllipse(recordIndex, Convertor);
                         }
                         catch (Exception)
                         {
@@ -991,7 +989,7 @@ namespace CADImport
                     {
                         try
                         {
-                            AddSpline(SLine, Convertor);
+                            AddSpline(recordIndex, Convertor);
                         }
                         catch (Exception)
                         {
@@ -1013,27 +1011,27 @@ namespace CADImport
         }
 
         //-----------------------------------------------------------------------------
-        private void LoadEdge(int SLine, CADConverter Convertor)
+        private void LoadEdge(int recordIndex, CADConverter Convertor)
         {
             if (_Edges == null)
             {
                 _Edges = new List<int>(64);
             }
             int i;
-            // i0 is 1 for the wider attribute layout (_AttributesPos[1] == 4). It shifts the
-            // second vertex field by 1 and the curve field by 2.
-            int i0 = Convert.ToInt32(!(_AttributesPos[1] == 2));
-            i = GetFieldIndex(SLine, _AttributesPos[1]);
-            _fromta[0] = GetCoordinates(i, _Edges);
+            // layoutShift is 1 for the wider attribute layout (_AttributesPos[1] == 4). It shifts
+            // the second vertex field by 1 and the curve field by 2.
+            int layoutShift = Convert.ToInt32(!(_AttributesPos[1] == 2));
+            i = GetReference(recordIndex, _AttributesPos[1]);
+            _edgeEnds[0] = GetCoordinates(i, _Edges);
             // The visited list is cleared for each vertex, so cycle detection applies within one
             // lookup only.
             _Edges.Clear();
-            i = GetFieldIndex(SLine, _AttributesPos[2] + i0);
-            _fromta[1] = GetCoordinates(i, _Edges);
+            i = GetReference(recordIndex, _AttributesPos[2] + layoutShift);
+            _edgeEnds[1] = GetCoordinates(i, _Edges);
             _Edges.Clear();
-            i = GetFieldIndex(SLine, _AttributesPos[4] + (i0 << 1));
+            i = GetReference(recordIndex, _AttributesPos[4] + (layoutShift << 1));
             // The curve is loaded only after both endpoints are known, because AddLine and
-            // AddEllipse use _fromta.
+            // AddEllipse use _edgeEnds.
             if ((i > 0) && isParsing)
             {
                 LoadCurveData(i, Convertor);
@@ -1041,22 +1039,22 @@ namespace CADImport
         }
 
         //-----------------------------------------------------------------------------
-        private int LoadCoedge(int SLine, CADConverter Convertor)
+        private int LoadCoedge(int recordIndex, CADConverter Convertor)
         {
-            int i = GetFieldIndex(SLine, _AttributesPos[4]);
+            int i = GetReference(recordIndex, _AttributesPos[4]);
             // bFlipped must be set before LoadEdge, since the entities built there read it.
-            bFlipped = !((_SubStringsList[SLine].IndexOf(ReversedToken)) == -1);
+            bFlipped = !((_SubStringsList[recordIndex].IndexOf(ReversedToken)) == -1);
             LoadEdge(i, Convertor);
-            return GetFieldIndex(SLine, _AttributesPos[1]);
+            return GetReference(recordIndex, _AttributesPos[1]);
         }
         //-----------------------------------------------------------------------------
-        private int LoadLoop(int SLine, CADConverter Convertor)
+        private int LoadLoop(int recordIndex, CADConverter Convertor)
         {
-            int l;
+            int coedge;
             // returns next index
 
-            int i = GetFieldIndex(SLine, _AttributesPos[2]);
-            l = i;
+            int firstCoedge = GetReference(recordIndex, _AttributesPos[2]);
+            coedge = firstCoedge;
             int n = 0;
             // The coedge ring is followed until it returns to the first coedge. The count limit
             // stops a ring that never closes.
@@ -1066,62 +1064,61 @@ namespace CADImport
                 {
                     break;
                 }
-                l = LoadCoedge(l, Convertor);
+                coedge = LoadCoedge(coedge, Convertor);
             }
-            while (l != i);
-            return GetFieldIndex(SLine, _AttributesPos[1]);
+            while (coedge != firstCoedge);
+            return GetReference(recordIndex, _AttributesPos[1]);
         }
 
         //-----------------------------------------------------------------------------
-        private int LoadFace(int SLine, CADConverter Convertor)
+        private int LoadFace(int recordIndex, CADConverter Convertor)
         {
-            int _Offs = GetFieldIndex(SLine, _AttributesPos[2]);
+            int index = GetReference(recordIndex, _AttributesPos[2]);
             int depth = 0;
             // Face records are followed by reference until a non-face record is reached; that
             // record starts the loop chain. depth bounds the walk by the record count.
-            while (_Offs > 0 && depth < _SubStringsList.Count)
+            while (index > 0 && depth < _SubStringsList.Count)
             {
-                string s = GetField(_SubStringsList[_Offs], _AttributesPos[0]);
+                string s = GetField(_SubStringsList[index], _AttributesPos[0]);
                 if (s.IndexOf(FaceToken) == -1)
                 {
                     int n = 0;
-                    while (_Offs > 0 && isParsing && n++ <= _SubStringsList.Count)
+                    while (index > 0 && isParsing && n++ <= _SubStringsList.Count)
                     {
-                        _Offs = LoadLoop(_Offs, Convertor);
+                        index = LoadLoop(index, Convertor);
                     }
                     break;
                 }
-                _Offs = GetFieldIndex(_Offs, _AttributesPos[2]);
+                index = GetReference(index, _AttributesPos[2]);
                 depth++;
             }
-            return GetFieldIndex(SLine, _AttributesPos[1]);
+            return GetReference(recordIndex, _AttributesPos[1]);
         }
 
         //-----------------------------------------------------------------------------
-        private int LoadShell(int SLine, CADConverter Convertor)
+        private int LoadShell(int recordIndex, CADConverter Convertor)
         {
-            int k;
+            int face;
             int n = 0;
             // Each face returns the next face's index. A result of 0 or a stopped parse ends the
             // shell.
-            for (k = GetFieldIndex(SLine, _AttributesPos[3]); k > 0 && isParsing && n <= _SubStringsList.Count; k = LoadFace(k, Convertor), n++) { }
-            return GetFieldIndex(SLine, _AttributesPos[1]);
+            for (face = GetReference(recordIndex, _AttributesPos[3]); face > 0 && isParsing && n <= _SubStringsList.Count; face = LoadFace(face, Convertor), n++) { }
+            return GetReference(recordIndex, _AttributesPos[1]);
         }
         //-----------------------------------------------------------------------------
-        private int LoadLump(int a, CADConverter Convertor)
+        private int LoadLump(int recordIndex, CADConverter Convertor)
         {
             int n = 0;
             // Each shell returns the next shell's index, and 0 ends the lump.
-            for (int i = GetFieldIndex(a, _AttributesPos[2]); i > 0 && n <= _SubStringsList.Count; i = LoadShell(i, Convertor), n++) { }
-            return GetFieldIndex(a, _AttributesPos[1]);
+            for (int i = GetReference(recordIndex, _AttributesPos[2]); i > 0 && n <= _SubStringsList.Count; i = LoadShell(i, Convertor), n++) { }
+            return GetReference(recordIndex, _AttributesPos[1]);
         }
 
         //-----------------------------------------------------------------------------
-        private List<string> SplitLines(StringBuilder a)
+        private List<string> SplitLines(StringBuilder text)
         {
-            char[] wchar = { '\n' };
-            List<string> result = new List<string>(a.ToString().Split(wchar));
-            return result;
+            char[] separators = { '\n' };
+            return new List<string>(text.ToString().Split(separators));
         }
 
 
@@ -1150,11 +1147,11 @@ namespace CADImport
             {
                 if (fEntities.Count == 0)
                 {
-                    CADImage T = null;
-                    bool Z = CADConverter.LoadAcisFile(rawData, ".sat", ref T);
-                    if (Z && T != null)
+                    CADImage image = null;
+                    bool loaded = CADConverter.LoadAcisFile(rawData, ".sat", ref image);
+                    if (loaded && image != null)
                     {
-                        AConverter.LoadAcisFile(T.CurrentLayout.Entities, this);
+                        AConverter.LoadAcisFile(image.CurrentLayout.Entities, this);
                     }
                 }
                 base.Loaded(AConverter);
@@ -1174,7 +1171,7 @@ namespace CADImport
             try
             {
                 int i = 0;
-                _SubStringsList = SplitLines(_trypSB);
+                _SubStringsList = SplitLines(_decodedText);
                 while (i < _SubStringsList.Count && _SubStringsList[i].IndexOf(TransformToken) == -1)
                 {
                     i++;
@@ -1264,12 +1261,12 @@ namespace CADImport
         internal void LoadRawData(byte[] stream)
         {
             rawData = new StringBuilder();
-            string ss = CADConst.ciNumberFormat.NumberDecimalSeparator;
+            string savedSeparator = CADConst.ciNumberFormat.NumberDecimalSeparator;
             // The shared number format is switched to '.' so that FormatDouble writes a decimal
             // point. It is restored afterwards. If an exception escapes the loop, the separator
             // stays '.'.
             CADConst.ciNumberFormat.NumberDecimalSeparator = ".";
-            bool k = false;
+            bool afterIntcurve = false;
             for (int i = 0; i < stream.Length; i++)
             {
                 // Bytes below 33 are binary tags that DecodeToken expands into delimited text.
@@ -1279,7 +1276,7 @@ namespace CADImport
                 {
                     // DecodeToken advances i past the payload bytes it consumes. The loop's i++
                     // then moves to the next tag.
-                    rawData.Append(DecodeToken(stream, ref i, ref k));
+                    rawData.Append(DecodeToken(stream, ref i, ref afterIntcurve));
                 }
                 else if (stream[i] < 127)
                 {
@@ -1290,21 +1287,20 @@ namespace CADImport
                     rawData.Append(stream[i]);
                 }
             }
-            CADConst.ciNumberFormat.NumberDecimalSeparator = ss;
+            CADConst.ciNumberFormat.NumberDecimalSeparator = savedSeparator;
         }
 
         //-----------------------------------------------------------------------------
-        internal string DecodeToken(byte[] stream, ref int i, ref bool k)
+        internal string DecodeToken(byte[] stream, ref int i, ref bool afterIntcurve)
         {
             StringBuilder output = new StringBuilder();
-            int d, c;
-            byte A = stream[i];
+            byte tag = stream[i];
             double B, E, T;
             string S = string.Empty;
             int D;
             byte[] bytes;
             int t;
-            switch (A)
+            switch (tag)
             {
                 case 4:
                     {
@@ -1312,9 +1308,8 @@ namespace CADImport
                         // past the end of stream throws IndexOutOfRangeException, and nothing in
                         // this method catches it.
                         bytes = new byte[] { stream[(++i)], stream[++i], stream[++i],stream[++i] };
-                        d = BitConverter.ToInt32(bytes, 0);
                         //*** Integers are preceded by DEL ASCII
-                        output.Append(chrLineDelimiter.ToString() + d.ToString());
+                        output.Append(chrLineDelimiter.ToString() + BitConverter.ToInt32(bytes, 0).ToString());
                         break;
                     }
                 case 5:
@@ -1352,15 +1347,14 @@ namespace CADImport
                 case 11:
                     break;
                 case 12:
-                    c = BitConverter.ToInt32(new byte[]
+                    //*** Pointer preceded DEL ASCII 
+                    output.Append(chrLineDelimiter.ToString() + DollarToken + BitConverter.ToInt32(new byte[]
 						{
 						stream[++i],
 						stream[++i],
 						stream[++i],
 						stream[++i],
-						}, 0);
-                    //*** Pointer preceded DEL ASCII 
-                    output.Append(chrLineDelimiter.ToString() + '$' + c.ToString());
+						}, 0).ToString());
                     break;
 
                 case 13:
@@ -1375,9 +1369,9 @@ namespace CADImport
                     ReadString(stream, ref S, D, ++i);
                     i = i + (D - 1);
 
-                    // k records that the last subtype name was "intcurve". Tag 21 then writes
-                    // "full" instead of "open" for value 0, and resets k.
-                    k = S == "intcurve";
+                    // afterIntcurve records that the last subtype name was "intcurve". Tag 21 then
+                    // writes "full" instead of "open" for value 0, and resets afterIntcurve.
+                    afterIntcurve = S == "intcurve";
                     // A trailing '-' joins the subtype name to the following name, which forms
                     // tokens such as "intcurve-curve".
                     S = S + "-";
@@ -1442,28 +1436,28 @@ namespace CADImport
 
                     D = stream[++i];
                     // Only values 0 and 2 produce text. Any other value writes nothing but still
-                    // clears k.
+                    // clears afterIntcurve.
                     switch (D)
                     {
                         case 0:
                             {
-                                if (k)
+                                if (afterIntcurve)
                                 {
                                     output.Append(chrLineDelimiter.ToString() + "full");
                                 }
                                 else
                                 {
-                                    output.Append(chrLineDelimiter.ToString() + "open");
+                                    output.Append(chrLineDelimiter.ToString() + OpenToken);
                                 }
                                 break;
                             }
                         case 2:
                             {
-                                output.Append(chrLineDelimiter.ToString() + "periodic");
+                                output.Append(chrLineDelimiter.ToString() + PeriodicToken);
                                 break;
                             }
                     }
-                    k = false;
+                    afterIntcurve = false;
                     break;
                 case 32:
                     output.Append(stream[i]);
@@ -1519,13 +1513,13 @@ namespace CADImport
             return (char)(0x9f - b);
         }
         //-----------------------------------------------------------------------------
-        private void ReadString(byte[] stream, ref string str, int cV8, int offs)
+        private void ReadString(byte[] stream, ref string str, int length, int offs)
         {
             int k;
-            for (k = 0; k < cV8; k++)
+            for (k = 0; k < length; k++)
             {
                 // Bytes past the end of the stream are read as spaces, so the string always has
-                // cV8 characters.
+                // length characters.
                 if ((offs + k) < stream.Length)
                 {
                     str = str + (char)stream[offs + k];
