@@ -94,7 +94,7 @@ namespace CADImport
 			set
 			{
 				entity.LineWeight = double.Parse(value, CADConst.culture);
-				joPropGridMethod();
+				ReloadEntity();
 			}
 		}
 
@@ -105,7 +105,7 @@ namespace CADImport
 			set
 			{
 				entity.Layer = cadImage.Converter.LayerByName(value);
-				joPropGridMethod();
+				ReloadEntity();
 			}
 		}
 
@@ -116,7 +116,7 @@ namespace CADImport
 			set
 			{
 				entity.Color = value;
-				joPropGridMethod();
+				ReloadEntity();
 			}
 		}
 
@@ -143,7 +143,7 @@ namespace CADImport
 		/// <summary>
 		/// Loads the edited entity again, so what it shows follows the edit.
 		/// </summary>
-		protected void joPropGridMethod()
+		protected void ReloadEntity()
 		{
 			cadImage.Converter.Loads(entity);
 		}

@@ -7,10 +7,10 @@ namespace App.CadWrappers
         /// <summary>
         /// Moves the arc's center to the edited point and loads it again.
         /// </summary>
-        private void joCenterPointMethod(Point3D value)
+        private void ApplyCenterPoint(Point3D value)
         {
             entity.Point = new DPoint(value.X, value.Y, value.Z);
-            joPropGridMethod();
+            ReloadEntity();
         }
     }
 }

@@ -7,10 +7,10 @@ namespace App.CadWrappers
         /// <summary>
         /// Writes an edit of the control point to the dimension's location and loads it again.
         /// </summary>
-        private void joControlPtMethod(Point3D value)
+        private void ApplyControlPoint(Point3D value)
         {
             entity.Location = new DPoint(value.X, value.Y, value.Z);
-            joPropGridMethod();
+            ReloadEntity();
         }
     }
 }

@@ -7,10 +7,10 @@ namespace App.CadWrappers
         /// <summary>
         /// Moves the image to the edited location and loads it again.
         /// </summary>
-        private void PointEntityChange(Point3D value)
+        private void ApplyLocation(Point3D value)
         {
             EntityBase.Point = new DPoint(value.X, value.Y, value.Z);
-            joPropGridMethod();
+            ReloadEntity();
         }
     }
 }

@@ -28,7 +28,7 @@ namespace App.CadWrappers
                 locationPoint.X = value.X;
                 locationPoint.Y = value.Y;
                 locationPoint.Z = value.Z;
-                PointEntityChange(value);
+                ApplyLocation(value);
             }
         }
 
@@ -76,7 +76,7 @@ namespace App.CadWrappers
             base.Initialize();
             // The location is not rounded here, unlike the solid's vertices.
             locationPoint = new Point3D((EntityBase as CADImageEnt).Point);
-            locationPoint.ChangeValue += new PointValueChange(PointEntityChange);
+            locationPoint.ChangeValue += new PointValueChange(ApplyLocation);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace App.CadWrappers
         /// <summary>
         /// Moves the insert, with its attributes, to the edited location and loads it again.
         /// </summary>
-        private void joLocationMethod(Point3D value)
+        private void ApplyLocation(Point3D value)
         {
             DPoint offset = new DPoint(value.X, value.Y, value.Z) - entity.Point;
             entity.ChangeEntity(offset.X, offset.Y, offset.Z, ObjEntity.cadImage.Converter);
@@ -17,10 +17,10 @@ namespace App.CadWrappers
         /// <summary>
         /// Writes an edit of the scale to the insert and loads it again.
         /// </summary>
-        private void joScaleMethod(Point3D value)
+        private void ApplyScale(Point3D value)
         {
             (entity as CADInsert).Scale = new DPoint(value.X, value.Y, value.Z);
-            joPropGridMethod();
+            ReloadEntity();
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace App.CadWrappers
     /// </summary>
     internal partial class SolidWrapper : EntityWrapper
     {
-        short number;
+        short editedVertex;
         CADImport.Point3D[] points;
 
         [Category("Geometry"), Description("Gets or sets a first vertex of the solid.")]
@@ -47,14 +47,14 @@ namespace App.CadWrappers
             {
                 // Records which vertex is being edited before the change is pushed to the entity;
                 // the setters for the other vertices set 1, 2 and 3 in the same way.
-                number = 0;
+                editedVertex = 0;
                 // The values are copied into the existing point rather than replacing it, so the
                 // ChangeValue handler attached in Initialize stays attached. Each coordinate
                 // assignment also raises ChangeValue on its own.
                 points[0].X = value.X;
                 points[0].Y = value.Y;
                 points[0].Z = value.Z;
-                PointEntityChange(value);
+                ApplyVertex(value);
             }
         }
 
@@ -91,9 +91,9 @@ namespace App.CadWrappers
             // Add event procesing.
             for (int i = 0; i < 4; i++)
             {
-                // After this, editing a single coordinate in the grid reaches PointEntityChange
+                // After this, editing a single coordinate in the grid reaches ApplyVertex
                 // without going through a vertex property setter.
-                points[i].ChangeValue += new PointValueChange(PointEntityChange);
+                points[i].ChangeValue += new PointValueChange(ApplyVertex);
             }
         }
 
@@ -106,11 +106,11 @@ namespace App.CadWrappers
             }
             set
             {
-                number = 1;
+                editedVertex = 1;
                 points[1].X = value.X;
                 points[1].Y = value.Y;
                 points[1].Z = value.Z;
-                PointEntityChange(value);
+                ApplyVertex(value);
             }
         }
 
@@ -123,11 +123,11 @@ namespace App.CadWrappers
             }
             set
             {
-                number = 2;
+                editedVertex = 2;
                 points[2].X = value.X;
                 points[2].Y = value.Y;
                 points[2].Z = value.Z;
-                PointEntityChange(value);
+                ApplyVertex(value);
             }
         }
         [Category("Geometry"), Description("Gets or sets a fourth vertex of the solid.")]
@@ -139,11 +139,11 @@ namespace App.CadWrappers
             }
             set
             {
-                number = 3;
+                editedVertex = 3;
                 points[3].X = value.X;
                 points[3].Y = value.Y;
                 points[3].Z = value.Z;
-                PointEntityChange(value);
+                ApplyVertex(value);
             }
         }
     }

@@ -7,19 +7,19 @@ namespace App.CadWrappers
         /// <summary>
         /// Writes an edit of the start point to the line and loads it again.
         /// </summary>
-        private void joStartPointMethod(Point3D value)
+        private void ApplyStartPoint(Point3D value)
         {
             (entity as CADLine).Point = new DPoint(value.X, value.Y, value.Z);
-            joPropGridMethod();
+            ReloadEntity();
         }
 
         /// <summary>
         /// Writes an edit of the end point to the line and loads it again.
         /// </summary>
-        private void joEndPointMethod(Point3D value)
+        private void ApplyEndPoint(Point3D value)
         {
             (entity as CADLine).Point1 = new DPoint(value.X, value.Y, value.Z);
-            joPropGridMethod();
+            ReloadEntity();
         }
     }
 }

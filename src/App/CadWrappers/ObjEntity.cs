@@ -36,13 +36,13 @@ namespace App.CadWrappers
             StartPoint.RoundCoordinates();
             // Subscribing here lets edits to a single coordinate in the grid write back to the
             // start point.
-            StartPoint.ChangeValue += new PointValueChange(joStartPointMethod);
+            StartPoint.ChangeValue += new PointValueChange(ApplyStartPoint);
             
             EndPoint = new Point3D((entity as CADLine).Point1);
             EndPoint.RoundCoordinates();
             // Subscribing here lets edits to a single coordinate in the grid write back to the end
             // point.
-            EndPoint.ChangeValue += new PointValueChange(joEndPointMethod);
+            EndPoint.ChangeValue += new PointValueChange(ApplyEndPoint);
         }
         #endregion
 
@@ -65,7 +65,7 @@ namespace App.CadWrappers
                 StartPoint.X = value.X;
                 StartPoint.Y = value.Y;
                 StartPoint.Z = value.Z;
-                joStartPointMethod(value);
+                ApplyStartPoint(value);
             }
         }
 
@@ -86,7 +86,7 @@ namespace App.CadWrappers
                 EndPoint.X = value.X;
                 EndPoint.Y = value.Y;
                 EndPoint.Z = value.Z;
-                joEndPointMethod(value);
+                ApplyEndPoint(value);
             }
         }
         
@@ -123,7 +123,7 @@ namespace App.CadWrappers
                 if (value >= 0)
                 {
                     (entity as CADLine).ZThick = value;
-                    joPropGridMethod();
+                    ReloadEntity();
                 }
             }
         }
@@ -153,12 +153,12 @@ namespace App.CadWrappers
             LocationPoint = new Point3D((entity as CADInsert).Location);
             LocationPoint.RoundCoordinates();
             // Coordinate edits on the location write back to the insert through this handler.
-            LocationPoint.ChangeValue += new PointValueChange(joLocationMethod);
+            LocationPoint.ChangeValue += new PointValueChange(ApplyLocation);
             
             ScalePoint = new Point3D((entity as CADInsert).Scale);
             ScalePoint.RoundCoordinates();
             // Coordinate edits on the scale write back to the insert through this handler.
-            ScalePoint.ChangeValue += new PointValueChange(joScaleMethod);
+            ScalePoint.ChangeValue += new PointValueChange(ApplyScale);
         }
         #endregion
         
@@ -181,7 +181,7 @@ namespace App.CadWrappers
                 LocationPoint.X = value.X;
                 LocationPoint.Y = value.Y;
                 LocationPoint.Z = value.Z;
-                joLocationMethod(value);
+                ApplyLocation(value);
             }
         }
         
@@ -202,7 +202,7 @@ namespace App.CadWrappers
                 ScalePoint.X = value.X;
                 ScalePoint.Y = value.Y;
                 ScalePoint.Z = value.Z;
-                joScaleMethod(value);
+                ApplyScale(value);
             }
         }
 
@@ -212,9 +212,9 @@ namespace App.CadWrappers
         {
             get
             {
-                CADInsert _insert = entity as CADInsert;
+                CADInsert insert = entity as CADInsert;
                 // An insert without a block shows an empty name instead of throwing.
-                return ((_insert.Block != null) ? _insert.Block.Name : String.Empty);
+                return ((insert.Block != null) ? insert.Block.Name : String.Empty);
             }
         }
 
@@ -227,46 +227,45 @@ namespace App.CadWrappers
         {
             get
             {
-                CADInsert _insert = entity as CADInsert;
-                return ConvertFrom(_insert.Rotation);
+                return ConvertFrom((entity as CADInsert).Rotation);
             }
             set
             {
-                CADInsert _insert = entity as CADInsert;
-                CADAttrib _attrib;
+                CADInsert insert = entity as CADInsert;
+                CADAttrib attrib;
                 // The delta is taken from the rotation before SetRotation overwrites it. Example:
                 // a rotation of 30 set to 45 turns every attribute by 15.
-                float _delta = value - _insert.Rotation;
+                float delta = value - insert.Rotation;
                 
                 // The loop below reads the insert's location. The rotation is set first, and the
                 // properties are refreshed before the attributes are moved.
-                _insert.SetRotation(value);
-                joPropGridMethod();
+                insert.SetRotation(value);
+                ReloadEntity();
                     
-                for (int i = 0; i < _insert.Attribs.Count; i++)
+                for (int i = 0; i < insert.Attribs.Count; i++)
                 {
-                    _attrib = (_insert.Attribs[i] as CADAttrib);
+                    attrib = (insert.Attribs[i] as CADAttrib);
                     
-                    _attrib.Angle += _delta;
+                    attrib.Angle += delta;
                     // The attribute point is rotated about the insert's location in three steps:
                     // shift it so the location becomes the origin, rotate by the delta, then shift
                     // it back. Changing this order would rotate the point about the origin of the
                     // drawing instead.
-                    _attrib.Location = TransformPoint(_attrib.Location, _insert.Location, false);
-                    _attrib.Location = TransformPoint(_attrib.Location, (double)_delta);
-                    _attrib.Location = TransformPoint(_attrib.Location, _insert.Location, true);
+                    attrib.Location = TransformPoint(attrib.Location, insert.Location, false);
+                    attrib.Location = TransformPoint(attrib.Location, delta);
+                    attrib.Location = TransformPoint(attrib.Location, insert.Location, true);
                     // Attributes with a second alignment point need that point turned by the same
                     // steps, or the two points would drift apart.
-                    if (_attrib.HasSecond)
+                    if (attrib.HasSecond)
                     {
-                        _attrib.Location1 = TransformPoint(_attrib.Location1, _insert.Location, false);
-                        _attrib.Location1 = TransformPoint(_attrib.Location1, (double)_delta);
-                        _attrib.Location1 = TransformPoint(_attrib.Location1, _insert.Location, true);
+                        attrib.Location1 = TransformPoint(attrib.Location1, insert.Location, false);
+                        attrib.Location1 = TransformPoint(attrib.Location1, delta);
+                        attrib.Location1 = TransformPoint(attrib.Location1, insert.Location, true);
                     }
                     
                     // Each moved attribute is loaded again so its converted geometry matches the
                     // new angle and location.
-                    ObjEntity.cadImage.Converter.Loads(_attrib);
+                    ObjEntity.cadImage.Converter.Loads(attrib);
                 }
             }
         }
@@ -280,54 +279,54 @@ namespace App.CadWrappers
         {
             get
             {
-                CADInsert _insert = entity as CADInsert;
+                CADInsert insert = entity as CADInsert;
                 // Null is returned when there is no insert or no attribute list, so the grid can
                 // show the property as empty.
-                if (_insert == null || _insert.Attribs == null)
+                if (insert == null || insert.Attribs == null)
                     return null;
-                int _count = _insert.Attribs.Count;
-                string[] _values = new string[_count];
-                for (int i = 0; i < _count; i++)
-                    _values[i] = ((CADAttrib)_insert.Attribs[i]).Text;
-                return _values;
+                int count = insert.Attribs.Count;
+                string[] values = new string[count];
+                for (int i = 0; i < count; i++)
+                    values[i] = ((CADAttrib)insert.Attribs[i]).Text;
+                return values;
             }
             set
             {
-                CADInsert _insert = entity as CADInsert;
+                CADInsert insert = entity as CADInsert;
                 // Without an attribute list the edit is ignored.
-                if (_insert == null || _insert.Attribs == null)
+                if (insert == null || insert.Attribs == null)
                     return;
-                CADAttrib _attrib;
+                CADAttrib attrib;
                 // Values are matched to existing attributes by index. Indexes past the current
                 // count create new visible attributes, so the grid can grow the list as well as
                 // edit it.
                 for (int i = 0; i < value.Length; i++)
                 {
-                    if (i < _insert.Attribs.Count)
+                    if (i < insert.Attribs.Count)
                     {
-                        _attrib = (CADAttrib)_insert.Attribs[i];
+                        attrib = (CADAttrib)insert.Attribs[i];
                         // Existing attributes receive the edited string through Value, while the
                         // getter reads Text and new attributes are filled through Text.
-                        _attrib.Value = value[i];
-                        ObjEntity.cadImage.Converter.Loads(_attrib);
+                        attrib.Value = value[i];
+                        ObjEntity.cadImage.Converter.Loads(attrib);
                     }
                     else
                     {
-                        _attrib = new CADAttrib();
-                        _attrib.Visible = true;
-                        _attrib.Text = value[i];
+                        attrib = new CADAttrib();
+                        attrib.Visible = true;
+                        attrib.Text = value[i];
                         // The attribute is loaded before it is added to the insert, so it joins
                         // the list already converted.
-                        ObjEntity.cadImage.Converter.Loads(_attrib);
-                        _insert.Attribs.Add(_attrib);
+                        ObjEntity.cadImage.Converter.Loads(attrib);
+                        insert.Attribs.Add(attrib);
                     }
                 }
                 // Attribs re-reads the insert's list on each pass, so this loop removes trailing
                 // attributes until the list is no longer than the new array. Example: 5 attributes
                 // and 3 new values remove the last 2. An empty array removes every attribute.
                 while (value.Length < Attribs.Length)
-                    _insert.Attribs.RemoveAt(_insert.Attribs.Count - 1);
-                joPropGridMethod();
+                    insert.Attribs.RemoveAt(insert.Attribs.Count - 1);
+                ReloadEntity();
                 // Extents are recomputed after the attribute list changes, because added, removed
                 // or edited text can change the drawing bounds.
                 ObjEntity.cadImage.GetExtents();
@@ -362,8 +361,7 @@ namespace App.CadWrappers
             // Only a getter is defined, so the grid shows the column count as read-only.
             get
             {
-                CADMInsert _minsert = entity as CADMInsert;
-                return _minsert.NumCols;
+                return (entity as CADMInsert).NumCols;
             }
         }
         
@@ -377,8 +375,7 @@ namespace App.CadWrappers
             // Only a getter is defined, so the row count is read-only.
             get
             {
-                CADMInsert _minsert = entity as CADMInsert;
-                return _minsert.NumRows;
+                return (entity as CADMInsert).NumRows;
             }
         }
         
@@ -391,38 +388,37 @@ namespace App.CadWrappers
         {
             get
             {
-                CADMInsert _insert = entity as CADMInsert;
-                return ConvertFrom(_insert.Rotation);
+                return ConvertFrom((entity as CADMInsert).Rotation);
             }
             set
             {
-                CADMInsert _insert = entity as CADMInsert;
-                CADAttrib _attrib;
+                CADMInsert insert = entity as CADMInsert;
+                CADAttrib attrib;
                 // The minsert override repeats the base rotation logic with a CADMInsert cast. The
                 // delta must still be computed before SetRotation.
-                float _delta = value - _insert.Rotation;
+                float delta = value - insert.Rotation;
                 
-                _insert.SetRotation(value);
-                joPropGridMethod();
+                insert.SetRotation(value);
+                ReloadEntity();
                     
-                for (int i = 0; i < _insert.Attribs.Count; i++)
+                for (int i = 0; i < insert.Attribs.Count; i++)
                 {
-                    _attrib = (_insert.Attribs[i] as CADAttrib);
+                    attrib = (insert.Attribs[i] as CADAttrib);
                     
-                    _attrib.Angle += _delta;
+                    attrib.Angle += delta;
                     // The rotation is again done as shift to the insert location, rotate by the
                     // delta, then shift back.
-                    _attrib.Location = TransformPoint(_attrib.Location, _insert.Location, false);
-                    _attrib.Location = TransformPoint(_attrib.Location, (double)_delta);
-                    _attrib.Location = TransformPoint(_attrib.Location, _insert.Location, true);
-                    if (_attrib.HasSecond)
+                    attrib.Location = TransformPoint(attrib.Location, insert.Location, false);
+                    attrib.Location = TransformPoint(attrib.Location, delta);
+                    attrib.Location = TransformPoint(attrib.Location, insert.Location, true);
+                    if (attrib.HasSecond)
                     {
-                        _attrib.Location1 = TransformPoint(_attrib.Location1, _insert.Location, false);
-                        _attrib.Location1 = TransformPoint(_attrib.Location1, (double)_delta);
-                        _attrib.Location1 = TransformPoint(_attrib.Location1, _insert.Location, true);
+                        attrib.Location1 = TransformPoint(attrib.Location1, insert.Location, false);
+                        attrib.Location1 = TransformPoint(attrib.Location1, delta);
+                        attrib.Location1 = TransformPoint(attrib.Location1, insert.Location, true);
                     }
                     
-                    ObjEntity.cadImage.Converter.Loads(_attrib);
+                    ObjEntity.cadImage.Converter.Loads(attrib);
                 }
             }
         }
@@ -452,7 +448,7 @@ namespace App.CadWrappers
             control_pt.RoundCoordinates();
             // The control point is a rounded copy of the dimension location. Edits are applied
             // through this handler.
-            control_pt.ChangeValue += new PointValueChange(joControlPtMethod);
+            control_pt.ChangeValue += new PointValueChange(ApplyControlPoint);
         }
         #endregion
 
@@ -466,14 +462,14 @@ namespace App.CadWrappers
         {
             get
             {
-                CADDimension _dimension = entity as CADDimension;
-                if (_dimension.Block == null)
+                CADDimension dimension = entity as CADDimension;
+                if (dimension.Block == null)
                     return String.Empty;
                 // Only the first CADMText in the dimension block is treated as the dimension text.
                 // The getter returns an empty string when there is no block or no text entity.
-                for (int i = 0; i < _dimension.Block.Entities.Count; i++)
+                for (int i = 0; i < dimension.Block.Entities.Count; i++)
                 {
-                    CADEntity text = _dimension.Block.Entities[i];
+                    CADEntity text = dimension.Block.Entities[i];
                     if (text is CADMText)
                         return (text as CADMText).Text;
                 }
@@ -481,14 +477,14 @@ namespace App.CadWrappers
             }
             set
             {
-                CADDimension _dimension = entity as CADDimension;
-                if (_dimension.Block == null)
+                CADDimension dimension = entity as CADDimension;
+                if (dimension.Block == null)
                     return;
                 // The setter edits only the first CADMText it finds and returns right after
                 // loading it. Without a block or a text entity the assignment is ignored.
-                for (int i = 0; i < _dimension.Block.Entities.Count; i++)
+                for (int i = 0; i < dimension.Block.Entities.Count; i++)
                 {
-                    CADEntity text = _dimension.Block.Entities[i];
+                    CADEntity text = dimension.Block.Entities[i];
                     if (text is CADMText)
                     {
                         (text as CADMText).Text = value;
@@ -519,7 +515,7 @@ namespace App.CadWrappers
                 control_pt.X = value.X;
                 control_pt.Y = value.Y;
                 control_pt.Z = value.Z;
-                joControlPtMethod(value);
+                ApplyControlPoint(value);
             }
         }
         #endregion
@@ -541,14 +537,14 @@ namespace App.CadWrappers
                 // A color change is copied to every entity in the dimension block and each is
                 // loaded again, so the drawn parts take the new color and not just the dimension
                 // record.
-                CADDimension _dimension = entity as CADDimension;
-                _dimension.Color = value;
-                if (_dimension.Block != null)
+                CADDimension dimension = entity as CADDimension;
+                dimension.Color = value;
+                if (dimension.Block != null)
                 {
                     // The loop bound is Block.Count while items are read from Block.Entities.
-                    for (int i = 0; i < _dimension.Block.Count; i++)
+                    for (int i = 0; i < dimension.Block.Count; i++)
                     {
-                        CADEntity _entity = _dimension.Block.Entities[i];
+                        CADEntity _entity = dimension.Block.Entities[i];
                         _entity.Color = value;
                         ObjEntity.cadImage.Converter.Loads(_entity);
                     }
@@ -582,12 +578,12 @@ namespace App.CadWrappers
             center_pt.RoundCoordinates();
             // The center is a rounded display copy. Coordinate edits go back to the ellipse
             // through this handler.
-            center_pt.ChangeValue += new PointValueChange(joCenterPointMethod);
+            center_pt.ChangeValue += new PointValueChange(ApplyCenterPoint);
             
             radial_pt = new Point3D((entity as CADEllipse).RadPt);
             radial_pt.RoundCoordinates();
             // The radial point is a rounded display copy with its own handler for write-back.
-            radial_pt.ChangeValue += new PointValueChange(joRadialPointMethod);
+            radial_pt.ChangeValue += new PointValueChange(ApplyRadialPoint);
         }
         #endregion
         
@@ -609,7 +605,7 @@ namespace App.CadWrappers
                 center_pt.X = value.X;
                 center_pt.Y = value.Y;
                 center_pt.Z = value.Z;
-                joCenterPointMethod(value);
+                ApplyCenterPoint(value);
             }
         }
         
@@ -630,7 +626,7 @@ namespace App.CadWrappers
                 radial_pt.X = value.X;
                 radial_pt.Y = value.Y;
                 radial_pt.Z = value.Z;
-                joRadialPointMethod(value);
+                ApplyRadialPoint(value);
             }
         }
         
@@ -648,7 +644,7 @@ namespace App.CadWrappers
             set
             {
                 (entity as CADEllipse).StartParam = value;
-                joPropGridMethod();
+                ReloadEntity();
             }
         }
         
@@ -666,7 +662,7 @@ namespace App.CadWrappers
             set
             {
                 (entity as CADEllipse).EndParam = value;
-                joPropGridMethod();
+                ReloadEntity();
             }
         }
         
@@ -679,13 +675,12 @@ namespace App.CadWrappers
         {
             get
             {
-                double _angle = (entity as CADEllipse).StartAngle;
-                return ConvertFrom(_angle);
+                return ConvertFrom((entity as CADEllipse).StartAngle);
             }
             set
             {
                 (entity as CADEllipse).StartAngle = value;
-                joPropGridMethod();
+                ReloadEntity();
             }
         }
 
@@ -698,13 +693,12 @@ namespace App.CadWrappers
         {
             get
             {
-                double _angle = (entity as CADEllipse).EndAngle;
-                return ConvertFrom(_angle);
+                return ConvertFrom((entity as CADEllipse).EndAngle);
             }
             set
             {
                 (entity as CADEllipse).EndAngle = value;
-                joPropGridMethod();
+                ReloadEntity();
             }
         }
         
@@ -722,7 +716,7 @@ namespace App.CadWrappers
             set
             {
                 (entity as CADEllipse).Ratio = value;
-                joPropGridMethod();
+                ReloadEntity();
             }
         }
         
@@ -756,7 +750,7 @@ namespace App.CadWrappers
                 if (value >= 0)
                 {
                     (entity as CADEllipse).ZThick = value;
-                    joPropGridMethod();
+                    ReloadEntity();
                 }
             }
         }
@@ -785,7 +779,7 @@ namespace App.CadWrappers
             center_pt = new Point3D((entity as CADArc).Point);
             center_pt.RoundCoordinates();
             // The arc center is a rounded display copy. Edits are applied through this handler.
-            center_pt.ChangeValue += new PointValueChange(joCenterPointMethod);
+            center_pt.ChangeValue += new PointValueChange(ApplyCenterPoint);
 		}
 		#endregion
         
@@ -807,7 +801,7 @@ namespace App.CadWrappers
                 center_pt.X = value.X;
                 center_pt.Y = value.Y;
                 center_pt.Z = value.Z;
-                joCenterPointMethod(value);
+                ApplyCenterPoint(value);
             }
         }
 
@@ -828,7 +822,7 @@ namespace App.CadWrappers
                 if (value >= 0)
                 {
                     (entity as CADArc).ZThick = value;
-                    joPropGridMethod();
+                    ReloadEntity();
                 }
             }
         }
@@ -844,9 +838,9 @@ namespace App.CadWrappers
             {
                 // A fresh rounded copy is built on every read, so edits made to the returned point
                 // do not reach the arc.
-                Point3D _point = new Point3D((entity as CADArc).StartPoint);
-                _point.RoundCoordinates();
-                return _point;
+                Point3D point = new Point3D((entity as CADArc).StartPoint);
+                point.RoundCoordinates();
+                return point;
             }
         }
         /// <summary>
@@ -860,9 +854,9 @@ namespace App.CadWrappers
             {
                 // A fresh rounded copy is built on every read, so edits made to it are not
                 // applied.
-                Point3D _point = new Point3D((entity as CADArc).EndPoint);
-                _point.RoundCoordinates();
-                return _point;
+                Point3D point = new Point3D((entity as CADArc).EndPoint);
+                point.RoundCoordinates();
+                return point;
             }
         }
 
@@ -880,7 +874,7 @@ namespace App.CadWrappers
             set
             {
                 (entity as CADArc).StartParam = value;
-                joPropGridMethod();
+                ReloadEntity();
             }
         }
 
@@ -898,7 +892,7 @@ namespace App.CadWrappers
             set
             {
                 (entity as CADArc).EndParam = value;
-                joPropGridMethod();
+                ReloadEntity();
             }
         }
 
@@ -920,7 +914,7 @@ namespace App.CadWrappers
                 if (value >= 0)
                 {
                     (entity as CADArc).Radius = value;
-                    joPropGridMethod();
+                    ReloadEntity();
                 }
             }
         }
@@ -960,7 +954,7 @@ namespace App.CadWrappers
             set
             {
                 (entity as CADAttdef).Tag = value;
-                joPropGridMethod();
+                ReloadEntity();
             }
         }
 
@@ -977,7 +971,7 @@ namespace App.CadWrappers
             set
             {
                 (entity as CADAttdef).Value = value;
-                joPropGridMethod();
+                ReloadEntity();
             }
         }
 
@@ -997,15 +991,14 @@ namespace App.CadWrappers
             }
             set
             {
-                // Only style names that AlreadyContain accepts are applied. Any other name is
+                // Only style names that DrawingHasStyle accepts are applied. Any other name is
                 // ignored and the current style stays.
-                if (AlreadyContain(value))
+                if (DrawingHasStyle(value))
                 {
                     // The style object is looked up by name, so the entity refers to the drawing's
                     // style and not to a new one.
-                    CADStyle cadStyle = ObjEntity.cadImage.Converter.StyleByName(value);
-                    (entity as CADAttdef).Style = cadStyle;
-                    joPropGridMethod();
+                    (entity as CADAttdef).Style = ObjEntity.cadImage.Converter.StyleByName(value);
+                    ReloadEntity();
                 }
             }
         }

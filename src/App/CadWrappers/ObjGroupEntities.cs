@@ -12,10 +12,10 @@ namespace App.CadWrappers
     {
         protected internal CADImport.CADEntityCollection entityCollection;
 
-        public AllEntitiesGroup(CADEntityCollection entLst)
-            : base(entLst)
+        public AllEntitiesGroup(CADEntityCollection entities)
+            : base(entities)
         {
-            entityCollection = entLst;
+            entityCollection = entities;
         }
 
         public List<CADImport.ObjEntity> Entities

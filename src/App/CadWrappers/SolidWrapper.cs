@@ -9,11 +9,11 @@ namespace App.CadWrappers
         /// Moves the edited vertex of the solid and loads it again. A point of the grid tells its
         /// own vertex; a value given to a vertex property is the vertex that setter recorded.
         /// </summary>
-        private void PointEntityChange(Point3D value)
+        private void ApplyVertex(Point3D value)
         {
             int i = Array.IndexOf(points, value);
             if (i < 0)
-                i = number;
+                i = editedVertex;
             DPoint pt = new DPoint(value.X, value.Y, value.Z);
             CADSolid solid = EntityBase as CADSolid;
             if (i == 0)
@@ -24,7 +24,7 @@ namespace App.CadWrappers
                 solid.Point2 = pt;
             else
                 solid.Point3 = pt;
-            joPropGridMethod();
+            ReloadEntity();
         }
     }
 }

@@ -27,10 +27,10 @@ namespace App.CadWrappers
             set
             {
                 // Only a style the drawing has is taken.
-                if (AlreadyContain(value))
+                if (DrawingHasStyle(value))
                 {
                     (entity as CADText).Style = ObjEntity.cadImage.Converter.StyleByName(value);
-                    joPropGridMethod();
+                    ReloadEntity();
                 }
             }
         }
@@ -38,7 +38,7 @@ namespace App.CadWrappers
         /// <summary>
         /// True when the drawing has a text style of this name (the case does not count).
         /// </summary>
-        protected bool AlreadyContain(string styleName)
+        protected bool DrawingHasStyle(string styleName)
         {
             return ObjEntity.cadImage.Converter.FindByName<CADStyle>(ConvSection.Styles, styleName) != null;
         }

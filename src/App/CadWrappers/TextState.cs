@@ -9,15 +9,15 @@ namespace App.CadWrappers {
 		#region ICloneable Members
 
 		public object Clone () {
-		    TextState x = new TextState ();
-		    x.fontParams = fontParams;
-		    x. hasLine = hasLine;
-		    x.offset = offset;
+		    TextState copy = new TextState ();
+		    copy.fontParams = fontParams;
+		    copy. hasLine = hasLine;
+		    copy.offset = offset;
 		    // ParagraphParams is a struct, so the copy shares its tabs array with this instance;
 		    // disposing either one nulls only its own field.
-		    x.paragraphParams = paragraphParams;
-		    x.textPos = textPos;
-		    return x;
+		    copy.paragraphParams = paragraphParams;
+		    copy.textPos = textPos;
+		    return copy;
 		}
 
 		#endregion
