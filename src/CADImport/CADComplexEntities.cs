@@ -136,7 +136,7 @@ namespace CADImport
 
         private float Round(float a)
         {
-            return (float)Math.Round((double)a, CADConst.RoundDigits);
+            return (float)Math.Round(a, CADConst.RoundDigits);
         }
         public event VertexValueChange ChangeValue;
 
@@ -150,13 +150,13 @@ namespace CADImport
         /// Copies the vertex's world position, bulge and widths, each rounded to CADConst.RoundDigits places.
         /// Later edits change only this copy until a ChangeValue handler pushes them to the entity.
         /// </summary>
-        internal Vertex3D(CADVertex _ver)
+        internal Vertex3D(CADVertex vertex)
         {
-            _pt = new Point3DExt(_ver.WorldPos);
+            _pt = new Point3DExt(vertex.WorldPos);
             _pt.RoundCoordinates();
-            _bulge = Round(_ver.Bulge);
-            _startWidth = Round(_ver.StartWidth);
-            _endWidth = Round(_ver.EndWidth);
+            _bulge = Round(vertex.Bulge);
+            _startWidth = Round(vertex.StartWidth);
+            _endWidth = Round(vertex.EndWidth);
         }
 
         /// <summary>

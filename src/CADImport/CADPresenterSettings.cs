@@ -8,7 +8,7 @@ namespace CADImport
 	[Serializable]
 	public class CADPresenterSettings
 	{
-		public virtual void Assign(CADPresenterSettings entity)
+		public virtual void Assign(CADPresenterSettings settings)
 		{
 		}
 	}

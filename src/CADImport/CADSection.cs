@@ -8,14 +8,12 @@ namespace CADImport
 	[Serializable]
 	public class CADSection : CADTable
 	{
-		public override bool AddEntity(CADEntity E)
+		public override bool AddEntity(CADEntity entity)
 		{
-			bool result = true;
 			// Layouts and sort tables are reported as added without being stored.
-			if (E is CADLayout || E is CADSortEntsTable)
-				return result;
-			result = base.AddEntity(E);
-			return result;
+			if (entity is CADLayout || entity is CADSortEntsTable)
+				return true;
+			return base.AddEntity(entity);
 		}
 
 		protected override void ChangeHandle(CADConverter conv)

@@ -9,9 +9,9 @@ namespace CADImport {
     /// </summary>
     public class GeneratorShapeEdge<T> where T : class {
 
-        public delegate void ProcAddPoint( T List, DPoint p );
+        public delegate void ProcAddPoint( T list, DPoint p );
 
-        ProcAddPoint listProc;
+        ProcAddPoint addPoint;
 
         /// <summary>
         /// Count of point to create border to the NURBS;
@@ -48,7 +48,7 @@ namespace CADImport {
             _numberSplinePart = 24;
             _numberCirclePart = 47;
             this.list = list;
-            listProc = proc;
+            addPoint = proc;
         }
 
         /// <summary>
@@ -71,9 +71,9 @@ namespace CADImport {
         /// end is emitted twice. With the default 24 and span [0,1], the steps are 1/24.
         /// </summary>
         public void CreateBSpline( IArrayPoints controls, CADCollection<double> knots, CADCollection<float> weights, int degree ) {
-            int it = knots.Count - 1;
-            for( int lastSegm = 0; lastSegm < it; lastSegm++ ) {
-                double increment = ( knots[lastSegm + 1] - knots[lastSegm] ) / _numberSplinePart;
+            int spanCount = knots.Count - 1;
+            for( int span = 0; span < spanCount; span++ ) {
+                double increment = ( knots[span + 1] - knots[span] ) / _numberSplinePart;
                 // Zero-length spans from repeated knots are skipped; this also prevents emitting
                 // the same point many times.
                 if( increment == 0 )
@@ -81,8 +81,8 @@ namespace CADImport {
 
                 for( int i = 0; i <= _numberSplinePart; i++ ) {
                     DPoint result = DPoint.Empty;
-                    CreateBSpline( controls, knots, weights, degree, ( knots[lastSegm] + i * increment ), ref result );
-                    listProc( list, result );
+                    CreateBSpline( controls, knots, weights, degree, ( knots[span] + i * increment ), ref result );
+                    addPoint( list, result );
                 }
             }
         }
@@ -92,70 +92,70 @@ namespace CADImport {
         /// knot takes the higher span. Returns 0 if none is found.
         /// </summary>
         private int CreateBSpline_FindKnotSpan( CADCollection<double> knots, double value ) {
-            int lastSegm = knots.Count - 2;
+            int span = knots.Count - 2;
 
-            while( lastSegm >= 1 ) {
-                if( knots[lastSegm] < knots[lastSegm + 1] )
-                    if( ( knots[lastSegm] <= value ) && ( value <= knots[lastSegm + 1] ) ) {
-                        return lastSegm;
+            while( span >= 1 ) {
+                if( knots[span] < knots[span + 1] )
+                    if( ( knots[span] <= value ) && ( value <= knots[span + 1] ) ) {
+                        return span;
                     }
-                lastSegm--;
+                span--;
             }
 
             return 0;
         }
         private void CreateBSpline( IArrayPoints controls, CADCollection<double> knots, CADCollection<float> weights, int degree, double value, ref DPoint result ) {
-            int lastSegm = CreateBSpline_FindKnotSpan( knots, value );
+            int span = CreateBSpline_FindKnotSpan( knots, value );
 
-            // Raises the span to at least degree so that lastSegm - degree is never negative when
+            // Raises the span to at least degree so that span - degree is never negative when
             // indexing control points.
-            if( lastSegm < degree )
-                lastSegm = degree;
+            if( span < degree )
+                span = degree;
 
-            DPoint[] CP = new DPoint[degree + 1];
+            DPoint[] controlPoints = new DPoint[degree + 1];
 
             int i;
             for( i = 0; i <= degree; i++ ) {
 
-                int index = lastSegm - degree + i;
-                // Near the end of the control list the remaining CP entries stay default points.
+                int index = span - degree + i;
+                // Near the end of the control list the remaining controlPoints entries stay default points.
                 if( index >= controls.PointsCount() )
                     break;
 
-                CP[i] = controls.GetPoint( index );
+                controlPoints[i] = controls.GetPoint( index );
                 // Control points are premultiplied by their weight here and the sum is divided by
                 // the weighted basis below, giving the rational (NURBS) point.
                 if( weights != null && weights.Count > 0 ) {
                     for( int j = 0; j <= 2; j++ )
-                        CP[i][j] *= weights[index];
+                        controlPoints[i][j] *= weights[index];
                 }
             }
 
             double[] derivedCoeff = new double[degree + 1];
-            CreateBSpline_CoefDerived( knots, degree, lastSegm, value, ref derivedCoeff );
+            CreateBSpline_CoefDerived( knots, degree, span, value, ref derivedCoeff );
 
             for( int j = 0; j <= 2; j++ )
-                result[j] = derivedCoeff[0] * CP[0][j];
+                result[j] = derivedCoeff[0] * controlPoints[0][j];
 
             for( int k = 1; k <= degree; k++ )
                 for( int j = 0; j <= 2; j++ )
-                    result[j] += derivedCoeff[k] * CP[k][j];
+                    result[j] += derivedCoeff[k] * controlPoints[k][j];
 
             if( weights != null ) {
-                int n = lastSegm - degree;
-                double r = 0;
+                int n = span - degree;
+                double weightSum = 0;
                 for( int j = 0; j <= degree; j++ ) {
-                    double wt = 0;
+                    double weight = 0;
                     if( n < weights.Count )
-                        wt = weights[n];
-                    r += derivedCoeff[j] * wt;
+                        weight = weights[n];
+                    weightSum += derivedCoeff[j] * weight;
                     n++;
                 }
                 // A near-zero denominator leaves the result unnormalised rather than dividing by
                 // almost nothing.
-                if( Math.Abs( r ) >= 0.000000001 )
+                if( Math.Abs( weightSum ) >= 0.000000001 )
                     for( int j = 0; j <= 2; j++ )
-                        result[j] /= r;
+                        result[j] /= weightSum;
             }
         }
 
@@ -163,9 +163,9 @@ namespace CADImport {
         /// One term of the basis-function recursion; a zero knot difference yields 0, so repeated
         /// knots never divide by zero.
         /// </summary>
-        private double CreateBSpline_CoefDerived( int i, double t, int index, int k, int j, int l, double[,] a, double[] T ) {
-            if( ( T[i - j + k] - T[i + k] ) != 0.0 )
-                return a[j - 1, k] * l * ( t - T[i - index + k] ) / ( T[i - j + k] - T[i + k] );
+        private double CreateBSpline_CoefDerived( int i, double t, int index, int k, int j, int l, double[,] a, double[] knotWindow ) {
+            if( ( knotWindow[i - j + k] - knotWindow[i + k] ) != 0.0 )
+                return a[j - 1, k] * l * ( t - knotWindow[i - index + k] ) / ( knotWindow[i - j + k] - knotWindow[i + k] );
             else
                 return 0;
         }
@@ -177,23 +177,23 @@ namespace CADImport {
         private void CreateBSpline_CoefDerived( CADCollection<double> knots, int degree, int i, double value, ref double[] result ) {
             int n = i - degree + 1;
             double[,] a = new double[10, 10];
-            double[] T = new double[18];
+            double[] knotWindow = new double[18];
 
             for( int k = 0; k <= 2 * degree - 1; k++ ) {
                 if( n < knots.Count )
-                    T[k] = knots[n];
+                    knotWindow[k] = knots[n];
                 else
-                    T[k] = 0.0;
+                    knotWindow[k] = 0.0;
                 n++;
             }
 
             a[0, 0] = 1.0;
             for( int j = 1; j <= degree; j++ ) {
-                a[j, 0] = CreateBSpline_CoefDerived( degree, value, 0, 0, j, 1, a, T );
+                a[j, 0] = CreateBSpline_CoefDerived( degree, value, 0, 0, j, 1, a, knotWindow );
                 for( n = 1; n <= j - 1; n++ ) {
-                    a[j, n] = CreateBSpline_CoefDerived( degree, value, j, n - 1, j, -1, a, T ) + CreateBSpline_CoefDerived( degree, value, 0, n, j, 1, a, T );
+                    a[j, n] = CreateBSpline_CoefDerived( degree, value, j, n - 1, j, -1, a, knotWindow ) + CreateBSpline_CoefDerived( degree, value, 0, n, j, 1, a, knotWindow );
                 }
-                a[j, j] = CreateBSpline_CoefDerived( degree, value, j, j - 1, j, -1, a, T );
+                a[j, j] = CreateBSpline_CoefDerived( degree, value, j, j - 1, j, -1, a, knotWindow );
             }
 
             for( int j = 0; j <= degree; j++ )
@@ -218,20 +218,20 @@ namespace CADImport {
                 knots.Add( knots[knots.Last] );
             }
 
-            listProc( list, controls.GetPoint( 0 ) );
+            addPoint( list, controls.GetPoint( 0 ) );
             // Cubic evaluation starts at span 3, since each point needs control points i-3..i. The
             // first and last control points are emitted directly as curve ends.
-            for( int lastSegm = 3; lastSegm < n; lastSegm++ ) {
-                double value = (float)knots[lastSegm];
+            for( int span = 3; span < n; span++ ) {
+                double value = (float)knots[span];
                 // The step is incT times the span width; for example incT 0.1 on a width-2 span
                 // steps by 0.2. A zero-width span emits nothing.
-                double increment = incT * Math.Abs( knots[lastSegm + 1] - knots[lastSegm] );
-                while( value < knots[lastSegm + 1] ) {
-                    listProc( list, CreateSplineByKnots( controls, knots, lastSegm, value ) );
+                double increment = incT * Math.Abs( knots[span + 1] - knots[span] );
+                while( value < knots[span + 1] ) {
+                    addPoint( list, CubicPointAt( controls, knots, span, value ) );
                     value += increment;
                 }
             }
-            listProc( list, controls.GetPoint( n - 1 ) );
+            addPoint( list, controls.GetPoint( n - 1 ) );
 
         }
 
@@ -240,8 +240,8 @@ namespace CADImport {
         /// Cox-de Boor recursion for the basis function of the given degree. Knots are cast to
         /// float so they compare consistently with the float start value.
         /// </summary>
-        private double CreateSplineByKnots( CADCollection<double> knots, int degree, int i, double value ) {
-            double a, b, c, w, size;
+        private double CoxDeBoorBasis( CADCollection<double> knots, int degree, int i, double value ) {
+            double left, right, leftWidth, rightWidth, basis;
 
             // Half-open interval: a value equal to the right knot gets 0 at degree 0.
             if( degree == 0 && ( (float)knots[i] <= value && value < (float)knots[i + 1] ) ) {
@@ -252,31 +252,31 @@ namespace CADImport {
                     return 0.0;
                 }
                 else {
-                    c = (float)knots[i + degree] - (float)knots[i];
-                    a = ( value - (float)knots[i] ) * CreateSplineByKnots( knots, degree - 1, i, value );
+                    leftWidth = (float)knots[i + degree] - (float)knots[i];
+                    left = ( value - (float)knots[i] ) * CoxDeBoorBasis( knots, degree - 1, i, value );
 
-                    if( c == 0.0 )
-                        a = 0.0;
+                    if( leftWidth == 0.0 )
+                        left = 0.0;
                     else
-                        a /= c;
+                        left /= leftWidth;
 
-                    w = (float)knots[i + degree + 1] - (float)knots[i + 1];
-                    b = ( (float)knots[i + degree + 1] - value ) * CreateSplineByKnots( knots, degree - 1, i + 1, value );
+                    rightWidth = (float)knots[i + degree + 1] - (float)knots[i + 1];
+                    right = ( (float)knots[i + degree + 1] - value ) * CoxDeBoorBasis( knots, degree - 1, i + 1, value );
 
-                    if( w == 0.0 )
-                        b = 0.0;
+                    if( rightWidth == 0.0 )
+                        right = 0.0;
                     else
-                        b /= w;
+                        right /= rightWidth;
 
-                    size = a + b;
+                    basis = left + right;
                 }
             }
-            return size;
+            return basis;
         }
-        private DPoint CreateSplineByKnots( IArrayPoints controls, CADCollection<double> knots, int i, double value ) {
+        private DPoint CubicPointAt( IArrayPoints controls, CADCollection<double> knots, int i, double value ) {
             DPoint result = DPoint.Empty;
             for( int j = i - 3; j <= i; j++ ) {
-                double a = CreateSplineByKnots( knots, 3, j, value );
+                double a = CoxDeBoorBasis( knots, 3, j, value );
                 result.X += controls.GetPoint( j ).X * a;
                 result.Y += controls.GetPoint( j ).Y * a;
                 result.Z += controls.GetPoint( j ).Z * a;

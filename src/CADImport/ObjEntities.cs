@@ -17,13 +17,13 @@ namespace CADImport
         /// Both the raw entities and their ObjEntity wrappers are kept. The index of one matches
         /// the index of the other, and the shared-property getters rely on that pairing.
         /// </summary>
-        CADEntityCollection allEtities;
+        CADEntityCollection allEntities;
         protected internal List<ObjEntity> objectList;
         /// <summary>
         /// Groups the entities by their exact runtime type, so a subclass gets its own group apart
         /// from its base type.
         /// </summary>
-        Dictionary<Type, App.CadWrappers.TypeGroup> Th;
+        Dictionary<Type, App.CadWrappers.TypeGroup> typeGroups;
 
         [Browsable(false)]
         public override double Top
@@ -81,7 +81,7 @@ namespace CADImport
         /// <summary>
         /// Shown in the grid for any shared property whose values differ across the selection.
         /// </summary>
-        string type = "*Varies*";
+        string variesText = "*Varies*";
 
         /// <summary>
         /// Creates a wrapper of the CAD entities.
@@ -90,24 +90,24 @@ namespace CADImport
         public ObjEntities(CADEntityCollection entLst)
             : base(entLst)
         {
-            allEtities = entLst;
+            allEntities = entLst;
             objectList = new List<ObjEntity>(entLst.Count);
-            Th = new Dictionary<Type, App.CadWrappers.TypeGroup>();
+            typeGroups = new Dictionary<Type, App.CadWrappers.TypeGroup>();
             for (int i = 0; i < entLst.Count; i++)
             {
                 // EntLowToEntity is called again for each entity inside TypeGroup.AddEntity, so
                 // each type group holds its own separate wrappers.
                 objectList.Add(CADImportFace.EntLowToEntity(entLst[i]));
-                Type typ = allEtities[i].GetType();
-                if (Th.ContainsKey(typ))
+                Type typ = allEntities[i].GetType();
+                if (typeGroups.ContainsKey(typ))
                 {
-                    Th[typ].AddEntity(entLst[i]);
+                    typeGroups[typ].AddEntity(entLst[i]);
                 }
                 else
                 {
-                    App.CadWrappers.TypeGroup emm = new App.CadWrappers.TypeGroup(typ);
-                    emm.AddEntity(entLst[i]);
-                    Th.Add(typ, emm);
+                    App.CadWrappers.TypeGroup group = new App.CadWrappers.TypeGroup(typ);
+                    group.AddEntity(entLst[i]);
+                    typeGroups.Add(typ, group);
                 }
             }
 
@@ -117,7 +117,7 @@ namespace CADImport
             get
             {
                 // A new group is built on every read, which wraps every entity again.
-                return new App.CadWrappers.AllEntitiesGroup(allEtities);
+                return new App.CadWrappers.AllEntitiesGroup(allEntities);
             }
         }
         public override string Color_type
@@ -126,7 +126,7 @@ namespace CADImport
             {
                 if (ElementsColor())
                     return objectList[0].Color_type;
-                return type;
+                return variesText;
             }
             set
             {
@@ -141,13 +141,13 @@ namespace CADImport
             {
                 if (ElementLineWidth())
                     return objectList[0].Line_weight;
-                return type;
+                return variesText;
             }
             set
             {
-                foreach (ObjEntity mt in objectList)
+                foreach (ObjEntity wrapper in objectList)
                 {
-                    mt.Line_weight = value;
+                    wrapper.Line_weight = value;
                 }
             }
         }
@@ -159,37 +159,37 @@ namespace CADImport
                 // Reads the name from the raw entity, while the comparison below uses LowStrName.
                 // Layers that differ only in letter case therefore count as one layer.
                 if (ElementsLayer())
-                    return allEtities[0].Layer.Name;
-                return type;
+                    return allEntities[0].Layer.Name;
+                return variesText;
             }
             set
             {
-                foreach (ObjEntity mt in objectList)
+                foreach (ObjEntity wrapper in objectList)
                 {
-                    mt.Layer = value;
+                    wrapper.Layer = value;
                 }
             }
         }
 
         bool ElementsLayer()
         {
-            for (int i = 1; i < allEtities.Count; i++)
+            for (int i = 1; i < allEntities.Count; i++)
             {
                 // This is an ordinal, case-sensitive comparison of the lower-case layer names.
-                if (String.Compare(allEtities[0].Layer.LowStrName, allEtities[i].Layer.LowStrName) != 0)
+                if (String.Compare(allEntities[0].Layer.LowStrName, allEntities[i].Layer.LowStrName) != 0)
                     return false;
             }
-            return allEtities.Count > 0;
+            return allEntities.Count > 0;
         }
 
         bool ElementsColor()
         {
-            for (int i = 1; i < allEtities.Count; i++)
+            for (int i = 1; i < allEntities.Count; i++)
             {
-                if (allEtities[i].Color != allEtities[0].Color)
+                if (allEntities[i].Color != allEntities[0].Color)
                     return false;
             }
-            return allEtities.Count > 0;
+            return allEntities.Count > 0;
         }
 
         bool ElementLineWidth()
@@ -218,12 +218,12 @@ namespace CADImport
             get
             {
                 // Groups come out in the order the dictionary gives.
-                List<App.CadWrappers.TypeGroup> arr = new List<App.CadWrappers.TypeGroup>();
-                foreach (KeyValuePair<Type, App.CadWrappers.TypeGroup> st in Th)
+                List<App.CadWrappers.TypeGroup> groups = new List<App.CadWrappers.TypeGroup>();
+                foreach (KeyValuePair<Type, App.CadWrappers.TypeGroup> pair in typeGroups)
                 {
-                    arr.Add(st.Value);
+                    groups.Add(pair.Value);
                 }
-                return arr;
+                return groups;
             }
         }
 
@@ -241,9 +241,9 @@ namespace CADImport
         {
             get
             {
-                if (allEtities == null)
+                if (allEntities == null)
                     return 0;
-                return allEtities.Count;
+                return allEntities.Count;
             }
         }
 
@@ -259,9 +259,9 @@ namespace CADImport
             }
             set
             {
-                foreach (ObjEntity mt in objectList)
+                foreach (ObjEntity wrapper in objectList)
                 {
-                    mt.Color = value;
+                    wrapper.Color = value;
                 }
             }
         }

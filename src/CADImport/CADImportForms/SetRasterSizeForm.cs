@@ -40,10 +40,10 @@ namespace CADImport.CADImportForms
         /// </summary>
         private static readonly Size emfdefSize = new Size(CADConst.MaxRasterImageSize, CADConst.MaxRasterImageSize);
         private static Size defSize;
-        private DRect maximagesize;
-        private static readonly string emfextens = ".EMF";// extensions for metafiles     
+        private DRect maxImageSize;
+        private static readonly string emfExtension = ".EMF";// extensions for metafiles     
         private string saveFileName;
-        private FaceModule.MultipleLanguage multipLang ;
+        private FaceModule.MultipleLanguage multipleLanguage ;
 		public SetRasterSizeForm()
 		{
 			//
@@ -52,7 +52,7 @@ namespace CADImport.CADImportForms
 			InitializeComponent();
             // Created after InitializeComponent, because the language helper is keyed on this
             // form's type and the controls it translates already exist by then.
-            multipLang = new MultipleLanguage(this.GetType());
+            multipleLanguage = new MultipleLanguage(this.GetType());
 		}
 
 		/// <summary>
@@ -293,8 +293,8 @@ namespace CADImport.CADImportForms
         /// </summary>
         public string MultipleLanguagesPath
         {
-            get{return multipLang.Path;}
-            set{multipLang.Path = value;}
+            get{return multipleLanguage.Path;}
+            set{multipleLanguage.Path = value;}
         }
 
         /// <summary>
@@ -307,10 +307,10 @@ namespace CADImport.CADImportForms
         /// </summary>
         public string LngFileName
         {
-            get{return multipLang.Language;}
+            get{return multipleLanguage.Language;}
             // Setting the name loads the language file, while reading returns the language
             // currently loaded.
-            set{multipLang.LoadLNG(value);}
+            set{multipleLanguage.LoadLNG(value);}
         }
 
         /// <summary>
@@ -365,7 +365,7 @@ namespace CADImport.CADImportForms
                 // The name is upper-cased before taking the extension, so ".emf" and ".EMF" both
                 // match. A null name counts as not a metafile.
                 if (saveFileName != null &&
-                    Path.GetExtension(saveFileName.ToUpper()) == emfextens)
+                    Path.GetExtension(saveFileName.ToUpper()) == emfExtension)
                     return true;
                 else
                     return false;
@@ -421,7 +421,7 @@ namespace CADImport.CADImportForms
                     return m_CurrentSize;
 
                 if(rbMax.Checked == true) 
-                    return maximagesize;
+                    return maxImageSize;
 						
                 // Custom is read directly from the boxes each time the property is read, so later
                 // edits are reflected.
@@ -466,7 +466,7 @@ namespace CADImport.CADImportForms
             {
                 // Height is recomputed from the width and Koef before the form closes. Any
                 // exception from the conversion or the range check is caught here.
-                dupHeight.Value = (decimal)(double)((double)dupWidth.Value / Koef);
+                dupHeight.Value = (decimal)((double)dupWidth.Value / Koef);
                 DialogResult = DialogResult.OK;
             }
             catch(Exception)
@@ -580,7 +580,7 @@ namespace CADImport.CADImportForms
         {
             get
             {
-                return m_Image.AbsWidth/(double)m_Image.AbsHeight;
+                return m_Image.AbsWidth/m_Image.AbsHeight;
             }
         }
         /// <summary>
@@ -593,22 +593,22 @@ namespace CADImport.CADImportForms
         /// </summary>
         private void SelectMaxLayout()
         {
-            double tkoef = m_Image.AbsWidth/(double)m_Image.AbsHeight;
-            maximagesize = new DRect(0,0,MaxSizeConst.Width,MaxSizeConst.Height);
+            double tkoef = m_Image.AbsWidth/m_Image.AbsHeight;
+            maxImageSize = new DRect(0,0,MaxSizeConst.Width,MaxSizeConst.Height);
 			
             // Fits the drawing's aspect into the square limit by shrinking the shorter side. With
             // a limit of 10000 and a drawing 300 wide and 600 high, tkoef is 0.5, giving 5000 x
             // 10000. With tkoef 2 the result is 10000 x 5000. With tkoef exactly 1 both sides stay
             // at the limit.
             if(tkoef < 1)
-                maximagesize.Width = MaxSizeConst.Width*tkoef;
+                maxImageSize.Width = MaxSizeConst.Width*tkoef;
             else if(tkoef > 1) 
-                maximagesize.Height = MaxSizeConst.Width/tkoef;
+                maxImageSize.Height = MaxSizeConst.Width/tkoef;
 
             // Rounds up so the control's Maximum is never below the fractional size that was just
             // computed.
-            dupWidth.Maximum = (decimal)(double)Math.Ceiling(maximagesize.Width);
-            dupHeight.Maximum = (decimal)(double)Math.Ceiling(maximagesize.Height);
+            dupWidth.Maximum = (decimal)Math.Ceiling(maxImageSize.Width);
+            dupHeight.Maximum = (decimal)Math.Ceiling(maxImageSize.Height);
             // Setting the values fires the ValueChanged handlers, which re-derive each side from
             // the other through Koef.
             SetValueToNumericUpDowns(dupWidth.Maximum, dupHeight.Maximum);
@@ -666,7 +666,7 @@ namespace CADImport.CADImportForms
         private void OnNumUpDownValueChange(object sender, EventArgs e)
         {
             // жёсткий переход 
-            decimal num =  dupWidth.Value/(decimal)(double)Koef;		
+            decimal num =  dupWidth.Value/(decimal)Koef;		
             // Height follows width through Koef. With AbsWidth 400 and AbsHeight 200, Koef is 2,
             // so a width of 1000 gives a height of 500. Setting dupHeight fires its own handler,
             // which writes the width back through the same ratio.
@@ -687,7 +687,7 @@ namespace CADImport.CADImportForms
         {
             // Width follows height, the inverse of the width handler. With Koef 2, a height of 300
             // gives a width of 600.
-            decimal num = dupHeight.Value*(decimal)(double)Koef;
+            decimal num = dupHeight.Value*(decimal)Koef;
             SetValueToNumericUpDowns(num, dupHeight.Value);
         }
 
@@ -695,11 +695,11 @@ namespace CADImport.CADImportForms
         {
             // Restores the control texts before the title is set, so SetLanguage translates from a
             // known base.
-            multipLang.RestoreLanguage(this.Controls, null);
+            multipleLanguage.RestoreLanguage(this.Controls, null);
             Text = "Size";
             // MaxSizeConst reads defSize, so defSize must be set before any size check below.
             defSize = new Size(CADConst.MaxRasterImageSize, CADConst.MaxRasterImageSize); 
-            Text = multipLang.SetLanguage(Controls, null, Text );
+            Text = multipleLanguage.SetLanguage(Controls, null, Text );
             
             // Every size step below divides by or reads from m_Image, so without an image the form
             // closes before any of them run.

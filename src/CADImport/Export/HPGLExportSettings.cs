@@ -10,12 +10,12 @@ namespace CADImport.Export {
 	    public HPGLExportSettings () {
 	        this.ignoreCmd = new List<HPGLCmd>();
 	    }
-	    public override void Assign (CADPresenterSettings entity) {
-	        base.Assign(entity);
+	    public override void Assign (CADPresenterSettings settings) {
+	        base.Assign(settings);
 	        // Only another HPGL settings object carries a skip list; other settings copy just the
 	        // base values.
-	        if (entity as HPGLExportSettings != null) {
-			    HPGLExportSettings src = entity as HPGLExportSettings;
+	        if (settings as HPGLExportSettings != null) {
+			    HPGLExportSettings src = settings as HPGLExportSettings;
 			    // The source entries replace this list rather than being appended to it.
 			    this.ignoreCmd.Clear();
 			    this.ignoreCmd.AddRange(src.ignoreCmd);
