@@ -23,47 +23,47 @@ namespace CadBitmapTools
             if (Width % 2 != 0)
                 Width -= 1;
 
-            Bitmap Img2 = new Bitmap(Width, Height, PixelFormat.Format4bppIndexed);
-            var ImgData = Img2.LockBits(new Rectangle(0, 0, Width, Height), ImageLockMode.ReadWrite, Img2.PixelFormat);
+            Bitmap Result = new Bitmap(Width, Height, PixelFormat.Format4bppIndexed);
+            var ImgData = Result.LockBits(new Rectangle(0, 0, Width, Height), ImageLockMode.ReadWrite, Result.PixelFormat);
 
-            byte cc = 0;
+            byte highIndex = 0;
             var X = 0;
             var Y = 0;
             var LocX = 0;
             var ImgStride = ImgData.Stride;
-            bool First = false;
+            bool HasHighIndex = false;
             // The stride is used so that each row starts at its own padded offset.
             var DataSize = (Height * ImgStride);
-            var Arr = new byte[DataSize];
+            var Bytes = new byte[DataSize];
 
             for (Y = 0; Y < Height; Y++)
             {
                 for (X = 0; X < Width; X++)
                 {
                     var clr = image.GetPixel(X, Y);
-                    var Index = FindIndex(Img2.Palette, clr);
+                    var Index = FindIndex(Result.Palette, clr);
 
                     // Pixels are paired along each row. This works because the width is even, so
                     // no pair crosses into the next row.
-                    if (!First)
+                    if (!HasHighIndex)
                     {
-                        cc = Index;
-                        First = true;
+                        highIndex = Index;
+                        HasHighIndex = true;
                     }
                     else
                     {
                         LocX = (X / 2);
                         // A first index of 3 and a second of 10 give 0x3A.
-                        Arr[LocX + Y * ImgStride] = (byte)((cc << 4) + Index);
-                        First = false;
+                        Bytes[LocX + Y * ImgStride] = (byte)((highIndex << 4) + Index);
+                        HasHighIndex = false;
                     }
                 }
             }
 
-            Marshal.Copy(Arr, 0, ImgData.Scan0, DataSize);
-            Img2.UnlockBits(ImgData);
+            Marshal.Copy(Bytes, 0, ImgData.Scan0, DataSize);
+            Result.UnlockBits(ImgData);
 
-            return Img2;
+            return Result;
         }
 
         private static readonly Color White = Color.FromArgb(255, 255, 255, 255);

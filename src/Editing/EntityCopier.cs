@@ -22,18 +22,12 @@ namespace Editing {
         public CADImport.CADDimensionStyle CreateCopyDimStyle(CADImport.CADDimensionStyle aDimStyle, CADImport.CADConverter aDest) {
             // A separate copier targets aDest with no copy context. This instance's own fields are
             // not used.
-            EntityCopier copier = new EntityCopier(aDest);
-            try {
-                return copier.Copy(aDimStyle);
-            } finally {
-                copier = null;
-            }
+            return new EntityCopier(aDest).Copy(aDimStyle);
         }
 
-        public CADImport.CADEntity CreateCopyConv(CADImport.CADEntity aEnt, CADImport.CADConverter aDest, EntityCopyContext aProcGet, bool copyXData) {
-            // aProcGet becomes the new copier's context.
-            EntityCopier copier = new EntityCopier(aDest, aProcGet);
-            return copier.Copy(aEnt, copyXData);
+        public CADImport.CADEntity CreateCopyConv(CADImport.CADEntity aEnt, CADImport.CADConverter aDest, EntityCopyContext aCopyContext, bool copyXData) {
+            // aCopyContext becomes the new copier's context.
+            return new EntityCopier(aDest, aCopyContext).Copy(aEnt, copyXData);
         }
     }
 }

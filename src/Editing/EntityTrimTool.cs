@@ -9,8 +9,8 @@ namespace Editing
     {
         public EntityTrimTool(
             CADImage image,
-            CADPolyLine trimTool)
-            : base(image, trimTool)
+            CADPolyLine cuttingPolyline)
+            : base(image, cuttingPolyline)
         {
         }
 
@@ -36,9 +36,7 @@ namespace Editing
 
                     #region Spline
 
-                    CADPolyLine polyline;
-
-                    polyline = CADImport.Professional.Tool.ConvertSplineToPoly(entityToTrim as CADSpline);
+                    CADPolyLine polyline = CADImport.Professional.Tool.ConvertSplineToPoly(entityToTrim as CADSpline);
 
                     this.PrepareEntity(polyline);
 

@@ -15,12 +15,12 @@ namespace Editing
         private const double Epsilon = 1e-9;
 
         protected CADImage cadImage;
-        private CADPolyLine trimTool;
+        private CADPolyLine cuttingPolyline;
 
-        public GeometryHelper(CADImage image, CADPolyLine trimTool)
+        public GeometryHelper(CADImage image, CADPolyLine cuttingPolyline)
         {
             this.cadImage = image;
-            this.trimTool = trimTool;
+            this.cuttingPolyline = cuttingPolyline;
         }
 
         public abstract bool Trim(CADEntity entityToTrim, DPoint mousePoint);
@@ -303,7 +303,7 @@ namespace Editing
         private List<double> LineCuts(DPoint p, DPoint q)
         {
             List<double> result = new List<double>();
-            CADCollection<DPoint> points = this.trimTool.LinetypePattern;
+            CADCollection<DPoint> points = this.cuttingPolyline.LinetypePattern;
             DPoint r = q - p;
             for (int j = 0; j < points.Count - 1; j++)
             {
@@ -326,7 +326,7 @@ namespace Editing
         private List<double> CircleCuts(DPoint centre, double radius)
         {
             List<double> result = new List<double>();
-            CADCollection<DPoint> points = this.trimTool.LinetypePattern;
+            CADCollection<DPoint> points = this.cuttingPolyline.LinetypePattern;
             for (int j = 0; j < points.Count - 1; j++)
             {
                 DPoint d = points[j + 1] - points[j];

@@ -6,15 +6,6 @@ using CADImport;
 namespace Editing {
     internal partial class LineRuler {
         /// <summary>
-        /// The presses counted in the measurement in progress.
-        /// </summary>
-        protected int DownCnt { get { return ClickCount; } }
-
-        protected List<string> CurrentRulerMeasures { get { return SegmentMeasures; } }
-
-        protected List<List<string>> AllMeasures { get { return MeasureHistory; } }
-
-        /// <summary>
         /// Starts a measurement with its start point only.
         /// </summary>
         protected void StartMeasure() {

@@ -226,7 +226,7 @@ namespace Editing {
                 IsMouseDown = true;
                 // The first click fixes the start point. The second click closes the segment at
                 // the end point that mouse moves have set; without a move it is dropped.
-                if (DownCnt == 0) {
+                if (ClickCount == 0) {
                     StartMeasure();
                     SetPoint(0, e.X, e.Y);
                 } else {
@@ -239,11 +239,9 @@ namespace Editing {
                     CurrentSegment = new Segment(Points[0], Points[1], "Distance = " + Distance.ToString(), Image.Painter);
                     Segments.Add(CurrentSegment);
                     SegmentMeasures.Add(MeasureFormat.FormatSegment(Segments.Count, Points[0], Points[1], Distance, Angle, Settings.Precision));
-                    var currSegmentMeasures = new List<string>();
                     // A copy, so that ClearRuler on the next segment leaves this history entry
                     // intact.
-                    currSegmentMeasures.AddRange(SegmentMeasures);
-                    MeasureHistory.Add(currSegmentMeasures);
+                    MeasureHistory.Add(new List<string>(SegmentMeasures));
                 }
                 ClickCount++;
             }
@@ -261,8 +259,7 @@ namespace Editing {
                 if (IsMouseDown && e.Button == MouseButtons.Left) {
                     return;
                 }
-                DPoint p;
-                p = ToWorldPoint(e.Location);
+                DPoint p = ToWorldPoint(e.Location);
                 // Cursor position in drawing units, rounded to the chosen precision.
                 CurrentX = MeasureFormat.Round(p.X, Settings.Precision);
                 CurrentY = MeasureFormat.Round(p.Y, Settings.Precision);
@@ -357,17 +354,17 @@ namespace Editing {
         /// выдает список замеров для текущего сегмента
         /// </summary>
         public List<string> GetCurrentRulerMeasures() {
-            return CurrentRulerMeasures;
+            return SegmentMeasures;
         }
 
         public List<List<string>> GetAllMeasures() {
-            return AllMeasures;
+            return MeasureHistory;
         }
 
         /// <summary>
         /// возвращает настройки в линейки
         /// </summary>
-        public RulerSettings SetSettings() {
+        public RulerSettings GetSettings() {
             return Settings;
         }
 
@@ -387,13 +384,13 @@ namespace Editing {
         }
 
         public List<DPoint[]> GetAllSegmentsPoints() {
-            var mass = new List<DPoint[]>(Segments.Count);
+            var segmentPoints = new List<DPoint[]>(Segments.Count);
             foreach (Segment seg in Segments) {
                 // Each call builds new arrays, so replacing their elements does not change the
                 // stored segments.
-                mass.Add(new[] { seg.Endpoints[0], seg.Endpoints[1] });
+                segmentPoints.Add(new[] { seg.Endpoints[0], seg.Endpoints[1] });
             }
-            return mass;
+            return segmentPoints;
         }
 
         public virtual void ClearAll() {
@@ -415,10 +412,10 @@ namespace Editing {
             private string measureText;
             private CADImport.CADPresenter cadPresenter;
 
-            internal Segment(CADImport.DPoint p1, CADImport.DPoint p2, string mes, CADPresenter presenter) {
+            internal Segment(CADImport.DPoint p1, CADImport.DPoint p2, string text, CADPresenter presenter) {
                 Endpoints = new List<CADImport.DPoint>() { p1, p2 };
                 cadPresenter = presenter;
-                measureText = mes;
+                measureText = text;
             }
         }
     }
@@ -478,7 +475,7 @@ namespace Editing {
             if (e.Button == MouseButtons.Left) {
                 SegmentCompleted = false;
                 IsMouseDown = true;
-                if (DownCnt == 0) {
+                if (ClickCount == 0) {
                     StartMeasure();
                     SetPoint(0, e.X, e.Y);
                 } else {
@@ -527,9 +524,7 @@ namespace Editing {
             ShowAllSegments = false;
             SegmentMeasures[SegmentMeasures.Count - 1] += "| Perimeter = " + Perimeter.ToString();
             // Unlike the line ruler, history gets one entry per polyline, added here on close.
-            var currSegmentMeasures = new List<string>();
-            currSegmentMeasures.AddRange(SegmentMeasures);
-            MeasureHistory.Add(currSegmentMeasures);
+            MeasureHistory.Add(new List<string>(SegmentMeasures));
         }
 
         /// <summary>
@@ -630,9 +625,7 @@ namespace Editing {
             // is left unchanged. The angle is the closing segment's.
             SegmentMeasures.Add(MeasureFormat.FormatSegment(Segments.Count, p2, p1, distance, MeasureFormat.Round(DPoint.GetAngle(p2, p1), Settings.Precision), Settings.Precision) + "| Perimeter = " +
                 (Perimeter + distance).ToString() + "| Area = " + Area.ToString());
-            var currSegmentMeasures = new List<string>();
-            currSegmentMeasures.AddRange(SegmentMeasures);
-            MeasureHistory.Add(currSegmentMeasures);
+            MeasureHistory.Add(new List<string>(SegmentMeasures));
             // AreaPolygon copies the vertex list, so clearing vertices later leaves the stored
             // figure intact.
             polygons.Add(new AreaPolygon(vertices, "Area = " + Area.ToString(), Image.Painter));
@@ -688,9 +681,9 @@ namespace Editing {
             private readonly string measureText;
             private readonly CADPresenter cadPresenter;
 
-            internal AreaPolygon(List<CADImport.DPoint> seg, string mes, CADPresenter presenter) {
-                points = new List<CADImport.DPoint>(seg);
-                measureText = mes;
+            internal AreaPolygon(List<CADImport.DPoint> vertices, string text, CADPresenter presenter) {
+                points = new List<CADImport.DPoint>(vertices);
+                measureText = text;
                 cadPresenter = presenter;
             }
         }

@@ -6,7 +6,7 @@ namespace Editing
 
     internal partial class RadiusTool : TwoEntitiesTool
     {
-        private double _Radius;
+        private double radius;
 
         public RadiusTool(CADImage image, Control drawingControl)
             : base(image, drawingControl)
@@ -41,14 +41,14 @@ namespace Editing
         {
             get
             {
-                return this._Radius;
+                return this.radius;
             }
             set
             {
                 // Zero or negative values are ignored, so the last positive radius is kept.
                 if (value > 0.0)
                 {
-                    this._Radius = value;
+                    this.radius = value;
                 }
             }
         }

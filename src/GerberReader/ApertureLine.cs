@@ -22,10 +22,10 @@ namespace GerberReader
 			base.AssignEntity(source);
 			if (source is ApertureLine)
 			{
-				ApertureLine x = source as ApertureLine;
-				nameAperture = x.nameAperture;
-				cfy = x.cfy;
-				eij = x.eij;
+				ApertureLine line = source as ApertureLine;
+				nameAperture = line.nameAperture;
+				cfy = line.cfy;
+				eij = line.eij;
 			}
 		}
 	}

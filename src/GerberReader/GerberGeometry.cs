@@ -50,17 +50,17 @@ namespace GerberReader
 		public const string StepAndRepeat = "SR";
 		public const string ImageRotation = "IR";
 		public const string RotateObject = "RO";
-		public const string ApertureDefintion = "AD";
+		public const string ApertureDefinition = "AD";
 		public const string LayerPolarity = "LP";
 
 
         /// <summary>
-        /// Returns the four corners of a band of half-width w1 around the segment p0 to p1: both
+        /// Returns the four corners of a band of half-width halfWidth around the segment p0 to p1: both
         /// ends moved along the normal, then back on the other side, so the points go around the
         /// outline in order.
         /// </summary>
         public static CADImport.CAD2DPoint[] GetParallelPoint(
-          double w1, CADImport.CAD2DPoint p0, CADImport.CAD2DPoint p1
+          double halfWidth, CADImport.CAD2DPoint p0, CADImport.CAD2DPoint p1
         )
 		{
 			double angle = CADImport.CAD2DPoint.GetAngle(
@@ -70,16 +70,16 @@ namespace GerberReader
 			// GetAngle gives degrees; adding 90 turns the direction into its normal before
 			// conversion to radians.
 			angle = (Math.PI / 180) * (angle + 90.0);
-			double num1 = Math.Sin(angle);
-			double num2 = Math.Cos(angle);
-			double num3 = w1 * num2;
-			double num4 = w1 * num1;
+			double sin = Math.Sin(angle);
+			double cos = Math.Cos(angle);
+			double dx = halfWidth * cos;
+			double dy = halfWidth * sin;
 			return new CADImport.CAD2DPoint[4]
 			{
-				new CADImport.CAD2DPoint(p0.X + num3, p0.Y + num4),
-				new CADImport.CAD2DPoint(p1.X + num3, p1.Y + num4),
-				new CADImport.CAD2DPoint(p1.X - num3, p1.Y - num4),
-				new CADImport.CAD2DPoint(p0.X - num3, p0.Y - num4)
+				new CADImport.CAD2DPoint(p0.X + dx, p0.Y + dy),
+				new CADImport.CAD2DPoint(p1.X + dx, p1.Y + dy),
+				new CADImport.CAD2DPoint(p1.X - dx, p1.Y - dy),
+				new CADImport.CAD2DPoint(p0.X - dx, p0.Y - dy)
 			};
 		}
         
@@ -87,23 +87,23 @@ namespace GerberReader
 		/// The same corner calculation as above for DPoint, with z set to zero.
 		/// </summary>
 		public static CADImport.DPoint[] GetParallelPoint(
-		   double w1, CADImport.DPoint p0, CADImport.DPoint p1
+		   double halfWidth, CADImport.DPoint p0, CADImport.DPoint p1
 		)
 		{
 			double angle = CADImport.DPoint.GetAngle(p0, p1);
 
 			angle = (Math.PI / 180) * (angle + 90.0);
-			double num1 = Math.Sin(angle);
-			double num2 = Math.Cos(angle);
-			double num3 = w1 * num2;
-			double num4 = w1 * num1;
+			double sin = Math.Sin(angle);
+			double cos = Math.Cos(angle);
+			double dx = halfWidth * cos;
+			double dy = halfWidth * sin;
 
 			return new CADImport.DPoint[4]
 			{
-				new CADImport.DPoint(p0.X + num3, p0.Y + num4, 0.0),
-				new CADImport.DPoint(p1.X + num3, p1.Y + num4, 0.0),
-				new CADImport.DPoint(p1.X - num3, p1.Y - num4, 0.0),
-				new CADImport.DPoint(p0.X - num3, p0.Y - num4, 0.0)
+				new CADImport.DPoint(p0.X + dx, p0.Y + dy, 0.0),
+				new CADImport.DPoint(p1.X + dx, p1.Y + dy, 0.0),
+				new CADImport.DPoint(p1.X - dx, p1.Y - dy, 0.0),
+				new CADImport.DPoint(p0.X - dx, p0.Y - dy, 0.0)
 			};
 		}
 	}

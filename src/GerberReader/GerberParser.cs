@@ -215,7 +215,7 @@ namespace GerberReader
 			// Inch values are scaled to millimetres, so 1.0 becomes 25.4.
 			if (gbrImage.can)
 			{
-				num2 *= 25.4;
+				num2 *= GerberGeometry.inchConst;
 			}
 			return num2;
 		}
